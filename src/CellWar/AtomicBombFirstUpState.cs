@@ -1,0 +1,37 @@
+using UnityEngine;
+
+namespace CellWar
+{ 
+    /// <summary>
+    /// Usable only by a YuanZiDanSession owner; any other owner throws InvalidCastException in
+    /// enter, exit or run.
+    /// </summary>
+    public class AtomicBombFirstUpState : BelriLix.FsmState<MonsterSession>
+    {
+        public AtomicBombFirstUpState() { }
+        public override void OnEnter(MonsterSession owner, MonsterSession other)
+        {
+            base.OnEnter(owner, other);
+            owner.SessionData.SessionState = SessionStateType.AtomicBombFirstUp;
+            YuanZiDanSession yz = (YuanZiDanSession)owner;
+            yz.OnFirstUpEnter(other);
+        }
+
+        public override void OnExit(MonsterSession owner, MonsterSession other)
+        {
+            base.OnExit(owner, other);
+            YuanZiDanSession yz = (YuanZiDanSession)owner;
+            yz.OnFirstUpExit(other);
+        }
+
+        public override void OnRuning()
+        {
+            base.OnRuning();
+            if (m_owner != null)
+            {
+                YuanZiDanSession yz = (YuanZiDanSession)m_owner;
+                yz.OnFirstUpRuning(m_other);
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace CellWar
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// Tower unit with no behaviour beyond MonsterSession.
+    /// </summary>
+    public class BaseTowerSession : MonsterSession
+    {
+        public BaseTowerSession()
+        {
+        }
+    }
+}

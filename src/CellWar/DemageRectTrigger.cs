@@ -1,0 +1,9 @@
+namespace CellWar
+{
+    /// <summary>
+    /// Adds nothing beyond DemageTrigger.
+    /// </summary>
+    public class DemageRectTrigger : DemageTrigger
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace CellWar
+{
+    /// <summary>
+    /// DeathRemove is 0 and the default lifetime.
+    /// </summary>
+    public enum HangingPointFxLifeType
+    {
+        DeathRemove,
+        DestroyRemove,
+        PlaySkillShow,
+    }
+}

@@ -1,0 +1,7 @@
+namespace ProtoBuf.Meta
+{
+	/// <summary>
+	/// Raised when a type-model lock is contended.
+	/// </summary>
+	public delegate void LockContentedEventHandler(object sender, LockContentedEventArgs args);
+}

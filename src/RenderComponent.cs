@@ -1,0 +1,8 @@
+using SimpleECS;
+
+/// <summary>
+/// A marker component outside the namespace that carries no data.
+/// </summary>
+public class RenderComponent : EntityComponent<RenderComponent>
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace XLuaTest
+{
+    /// <summary>
+    /// CSharpCallLua generates a bridge so a Lua function can be used as this delegate.
+    /// </summary>
+    [CSharpCallLua]
+    public delegate void ArrayAccess(System.Array arr);
+}

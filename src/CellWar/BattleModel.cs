@@ -1,5 +1,4 @@
 using BelriLix;
-using AGUI;
 using ConfigData;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;

@@ -3,8 +3,6 @@ using BelriLix;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using ConfigData;
-using NaughtyAttributes;
-using UnityEngine.Rendering;
 using SimpleAstar;
 
 namespace CellWar

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ConfigData;
 using BelriLix;
-using BelriLix.LockPhysics;
 
 namespace CellWar
 {

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 
 using SimpleECS;
-using FixMath.NET;
 using BelriLix;
-using UnityFx.BezierAnimation;
 using DG.Tweening;
 
 namespace CellWar

@@ -2,7 +2,6 @@ using BelriLix;
 
 using UnityEngine;
 
-using FixMath.NET;
 
 namespace CellWar
 {

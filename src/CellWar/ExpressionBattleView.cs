@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using ConfigData;
 using BelriLix;
-using BelriLix.LockPhysics;
 using strange.extensions.signal.impl;
 
 namespace CellWar

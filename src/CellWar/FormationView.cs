@@ -2,12 +2,10 @@ using BelriLix;
 using ConfigData;
 using DG.Tweening;
 using MonoEngine;
-using MSGS2S;
 using strange.extensions.signal.impl;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ namespace CellWar
 {
     using BelriLix;
     using SimpleECS;
-    using Sirenix.OdinInspector;
     using UnityEngine;
     using UnityEngine.UI;
 

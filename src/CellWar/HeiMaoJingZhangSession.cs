@@ -1,8 +1,6 @@
 using UnityEngine;
 using BelriLix;
 using SimpleECS;
-using JetBrains.Annotations;
-using GameUI;
 
 namespace CellWar
 {

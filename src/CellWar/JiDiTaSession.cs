@@ -1,6 +1,5 @@
 using UnityEngine;
 using BelriLix;
-using GameUI;
 using SimpleECS;
 
 namespace CellWar

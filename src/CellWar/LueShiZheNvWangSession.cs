@@ -1,7 +1,6 @@
 using UnityEngine;
 using BelriLix;
 using SimpleECS;
-using JetBrains.Annotations;
 
 namespace CellWar
 {

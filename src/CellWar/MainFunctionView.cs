@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using MonoEngine;
 using DG.Tweening;
 using BelriLix;
-using AGProto;
 
 namespace CellWar
 {    

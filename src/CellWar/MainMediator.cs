@@ -4,7 +4,6 @@ using DG.Tweening;
 using MonoEngine;
 using strange.extensions.context.api;
 using BelriLix;
-using AGProto;
 
 namespace CellWar
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using SimplePhysics;
-using Config;
 using ConfigData;
 using UnityEngine.UI;
 using BelriLix;
@@ -10,7 +9,6 @@ using SimpleECS;
 using SimpleSys;
 using SimpleAstar;
 using TinySDK;
-using NewResourceSolution;
 
 namespace CellWar
 {

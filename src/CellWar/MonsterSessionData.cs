@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using FixMath.NET;
 using SimpleAstar;
 
 namespace CellWar

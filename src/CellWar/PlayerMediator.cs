@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using ghostcat.operation;
 using BelriLix;
 using cocosocket4unity;
 using strange.extensions.context.impl;

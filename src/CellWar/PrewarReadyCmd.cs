@@ -1,6 +1,4 @@
 using BelriLix;
-using GameSDK;
-using Scene;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,9 +1,7 @@
 using BelriLix;
 using ConfigData;
-using ConfigData.Command;
 using DG.Tweening;
 using MonoEngine;
-using Scene;
 using strange.extensions.signal.impl;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Scene;
 using BelriLix;
 using DG.Tweening;
 using ConfigData;

@@ -1,6 +1,5 @@
 using BelriLix;
 using cocosocket4unity;
-using GameSDK;
 using Network;
 using ProtoVO;
 using UnityEngine;

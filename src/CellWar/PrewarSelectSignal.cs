@@ -1,6 +1,5 @@
 using BelriLix;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace CellWar
 {

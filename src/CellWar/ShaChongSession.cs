@@ -3,9 +3,7 @@ using System;
 using UnityEngine;
 using BelriLix;
 using SimpleECS;
-using BluePro;
 using TinySDK;
-using ZG;
 
 namespace CellWar
 {

@@ -2,7 +2,6 @@ using BelriLix;
 using ConfigData;
 using ProtoVO;
 using UnityEngine;
-using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine.UI;
 
 namespace CellWar

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BelriLix;
-using SimpleAnim;
-using SimpleWeb;
 using SimpleSys;
 using DG.Tweening;
 using SimpleECS;

@@ -84,6 +84,14 @@ namespace UnityEngine
             if (!more)
             {
                 Finish(co);
+                // whoever waits for this routine goes on at once, as in Unity
+                foreach (Coroutine parent in s_running.ToArray())
+                {
+                    if (parent.m_child == co && !parent.m_done && !parent.m_owner.m_destroyed)
+                    {
+                        Step(parent);
+                    }
+                }
                 return;
             }
             object y = co.m_routine.Current;

@@ -86,7 +86,7 @@ namespace UnityEngine
             {
                 a += 360f;
             }
-            return a >= 360f ? 0f : a;
+            return a >= 360f ? 0f : a + 0f;
         }
 
         public static Quaternion LookRotation(Vector3 forward)

@@ -102,6 +102,12 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount { get { return s_scenes.Count; } }
 
+        /// <summary>The loaded scenes in order of loading (the DontDestroyOnLoad scene is not one of them).</summary>
+        public static Scene GetSceneAt(int index)
+        {
+            return new Scene(s_scenes[index].Handle);
+        }
+
         public static Scene GetActiveScene()
         {
             return new Scene(s_active);

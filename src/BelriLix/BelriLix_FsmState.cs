@@ -111,7 +111,7 @@ namespace BelriLix
         /// <summary>
         /// 切换状态
         /// </summary>
-        public void ChangeState<U>(T owner, T other) where U : FsmState<T>, new()
+        public void ChangeState<U>(T owner, T other = null) where U : FsmState<T>, new()
         {
             if (m_currentState != null)
             {

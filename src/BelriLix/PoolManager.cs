@@ -142,7 +142,7 @@ namespace BelriLix
         /// <summary>
         /// 初始化池输入延迟时间
         /// </summary>
-        public static void Init(float delayTime, float intervalTime, bool autoIncrease)
+        public static void Init(float delayTime = 0, float intervalTime = 0, bool autoIncrease = true)
         {
             // The root survives scene loads so pooled instances under it are not destroyed with
             // the scene; Init must run before any CreatePool because pools parent to m_poolRoot.

@@ -167,7 +167,7 @@ namespace CellWar
         /// </summary>
         public void AddPopulation(int value, CampType camp)
         {
-            if (camp == CampType.MyCamp)
+            if (camp == CampType.My)
             {
                 m_curMyPopulation += value;
                 if (m_curMyPopulation > TopPopulation)
@@ -189,7 +189,7 @@ namespace CellWar
         /// </summary>
         public void RemovePopulation(int value, CampType camp)
         {
-            if (camp == CampType.MyCamp)
+            if (camp == CampType.My)
             {
                 m_curMyPopulation -= value;
                 if (m_curMyPopulation < 0)

@@ -46,7 +46,7 @@ namespace CellWar
                     runindBuff.Data = data;
                     switch (runindBuff.HandleType)
                     {
-                        case SameBuffHandleType.AddFrameCount:
+                        case SameBuffHandleType.Reset:
                             runindBuff.ReStart(Singleton<BattleData>.Instance.FrameCount);
                             break;
 
@@ -79,7 +79,7 @@ namespace CellWar
                 {
                     if (!buff.IsLifeEnd)
                     {
-                        buff.UpdateTriggers(Singleton<BattleData>.Instance.FrameCount);
+                        buff.UpdateTriggers(Singleton<BattleData>.Instance.FrameCount, 1);
                     }
                     else
                     {

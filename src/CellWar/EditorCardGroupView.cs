@@ -197,8 +197,8 @@ namespace CellWar
 		/// </summary>
 		public void Init()
 		{
-			tran = rootView.transform.Find("SelectCardGroup");
-			tran.gameObject.SetActive(true);
+			this.tran = rootView.transform.Find("SelectCardGroup");
+			this.tran.gameObject.SetActive(true);
 			dynamicView = new EditorDynamicEffectView();
 			Transform tran = this.tran.Find("SelectCardFrame/CardCount/Count");
 			Dictionary<int, Sprite> dictionary = new Dictionary<int, Sprite>();

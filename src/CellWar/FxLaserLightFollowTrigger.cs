@@ -187,7 +187,7 @@ namespace CellWar
             // With speed 0.2 the scale runs 0.2, 0.4 … 1.0, so the hit comes on the fifth update.
             // A speed of 0 or less never hits.
             m_scaleZ = m_scaleZ + m_shootSpeed;
-            m_scaleZ = m_scaleZ.Round(4);
+            m_scaleZ = FloatTool.Round(m_scaleZ, 4);
             LocalScale = new Vector3(LocalScale.x, LocalScale.y, m_scaleZ);
 
             //特效是看到的， 1米长的的对准敌人的方向

@@ -156,7 +156,7 @@ namespace CellWar
         private void ShootLaser(int frameIndex)
         {
             m_scaleZ = m_scaleZ + m_shootSpeed;
-            m_scaleZ = m_scaleZ.Round(4);
+            m_scaleZ = FloatTool.Round(m_scaleZ, 4);
             LocalScale = new Vector3(LocalScale.x, LocalScale.y, m_scaleZ);
 
             //特效是看到的， 1米长的的对准敌人的方向

@@ -89,9 +89,9 @@ namespace CellWar
                 {
                     FxHangingPointAttribute attr = m_fxPoint.FxPoints[i];
                     Transform trans = attr.FxPoint.Find(attr.Fx.name);
-                    // Only continuous effects are destroyed here; other life types are left alone
+                    // Only effects removed on destroy are destroyed here; other life types are left alone
                     // and end on their own.
-                    if (trans != null && attr.FxLifeType == FxLifeAttribute.Continuous)
+                    if (trans != null && attr.FxLifeType == HangingPointFxLifeType.DestroyRemove)
                     {
                         GameObject.Destroy(trans.gameObject);
                     }

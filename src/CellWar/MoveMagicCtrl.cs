@@ -93,7 +93,7 @@ namespace CellWar
             if (magicData.WarningType == ConfigData.MagicWarningType.Circular)
             {
             }
-            else if (magicData.WarningType == ConfigData.MagicWarningType.Rect)
+            else if (magicData.WarningType == ConfigData.MagicWarningType.Square)
             {
                 dLength = magicData.SquareLength;
                 dWidth = magicData.SquareWidth;

@@ -41,9 +41,9 @@ namespace CellWar
             component.Init(this, m_monsterGo.transform, SessionData.Id, "ActionId");
             // Each clip's end frame is read from the config by its full state path, so every state
             // added here needs a matching key in AnimationsEndFrames.
-            component.AddState("Base Layer.Birth", (int)ActionType.Birth, SessionData.ConfigData.AnimationsEndFrames["Base Layer.Birth"]);
-            component.AddState("Base Layer.Idle", (int)ActionType.Idle, SessionData.ConfigData.AnimationsEndFrames["Base Layer.Idle"]);
-            component.AddState("Base Layer.Death", (int)ActionType.Death, SessionData.ConfigData.AnimationsEndFrames["Base Layer.Death"]);
+            component.AddState("Base Layer.Birth", AnimatorParaName.Birth, SessionData.ConfigData.AnimationsEndFrames["Base Layer.Birth"]);
+            component.AddState("Base Layer.Idle", AnimatorParaName.Idle, SessionData.ConfigData.AnimationsEndFrames["Base Layer.Idle"]);
+            component.AddState("Base Layer.Death", AnimatorParaName.Death, SessionData.ConfigData.AnimationsEndFrames["Base Layer.Death"]);
             AnimatorSystem animatorSystem = Singleton<EntityManager>.Instance.GetSystem<AnimatorSystem>();
             component.OnEnter = animatorSystem.OnAnimationEnter;
             component.OnExit = animatorSystem.OnAnimationExit;

@@ -229,7 +229,7 @@ namespace CellWar
             }
             else
             {
-                data.reslutType = ((int)Singleton<GameData>.Instance.SelfSession.TheHostGuestType == type) ? GameResultType.WIN : GameResultType.LOST;
+                data.reslutType = ((int)Singleton<GameData>.Instance.SelfSession.TheHostGuestType == type) ? GameResultType.Win : GameResultType.Lost;
             }
             data.score = 0;
             Singleton<PlayerSignal>.Instance.FightOverCallBackSignal.Dispatch(data);

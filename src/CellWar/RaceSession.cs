@@ -345,6 +345,7 @@ namespace CellWar
         [Flags]
         public enum EBorder
         {
+            None = 0,
             Top = 1,
             Right = 2,
             Bottom = 4,

@@ -199,7 +199,7 @@ namespace CellWar
             {
                 return false;
             }
-            int curPopulation = (int)playerData.Camp == (int)CampType.Self ? Singleton<BattleData>.Instance.CurMyPopulation : Singleton<BattleData>.Instance.CurEnemyPopulation;
+            int curPopulation = (int)playerData.Camp == (int)CampType.My ? Singleton<BattleData>.Instance.CurMyPopulation : Singleton<BattleData>.Instance.CurEnemyPopulation;
             if (curPopulation + monsterData.Population * monsterData.CreatNum > Singleton<BattleData>.Instance.TopPopulation)
             {
                 return false;
@@ -301,7 +301,7 @@ namespace CellWar
                     data,
                     "Monster_" + component.CurMonsterId.ToString() + "_" + data.Id.ToString(), "MonsterRoot", pos, raceSession.transform.eulerAngles);
                     Singleton<MapSignal>.Instance.FogVisualFieldSignSignal.Dispatch(data.Id,monsRoot.transform);
-                    int curPopulation = (int)data.Camp == (int)CampType.Self ? Singleton<BattleData>.Instance.CurMyPopulation : Singleton<BattleData>.Instance.CurEnemyPopulation;
+                    int curPopulation = (int)data.Camp == (int)CampType.My ? Singleton<BattleData>.Instance.CurMyPopulation : Singleton<BattleData>.Instance.CurEnemyPopulation;
                     //人口满了
                     if (curPopulation + data.ConfigData.Population >= Singleton<BattleData>.Instance.TopPopulation)
                     {

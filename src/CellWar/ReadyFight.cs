@@ -23,7 +23,7 @@ namespace CellWar
 
         public void Init(FightType type)
         {
-            if(type == FightType.single)
+            if(type == FightType.Single)
             {
                 InitSingleMode();
             }

@@ -44,7 +44,7 @@ namespace CellWar
                 //有虚体buff的单位不做攻击目标
                 if (item.Value.Session.HasBuffAttribute(BuffAttributeType.Invincible)) continue;
                 //不能被攻击的 不视为敌人
-                if ((input.monsterData.ConfigData.AttackTypeEnum & item.Value.ConfigData.BattleTypeEnum) == ConfigData.BattleType.None) continue;
+                if ((input.monsterData.ConfigData.AttackTypeEnum & item.Value.ConfigData.BattleTypeEnum) == ConfigData.MonsterBattleType.None) continue;
 
                 float tempDist;
                 if (input.monsterData.IsInWarningDistance(item.Value, out tempDist))

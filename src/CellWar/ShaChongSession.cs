@@ -125,7 +125,7 @@ namespace CellWar
             {
                 MonsterSessionData ss = new MonsterSessionData(Singleton<ConfigDataManager<ConfigData.MonsterConfigData>>.Instance.GetConfigData(Singleton<BattleData>.Instance.CenterAssetId));
                 ss.Id = Singleton<BattleData>.Instance.GetMonsterNewId();
-                OverallSoulAbsorbSession om = EntitySessionFactory.CreateSession<OverallSoulAbsorbSession>(ss, "OverallSoulAbsorb_" + ss.Id.ToString(), "MonsterRoot", new Vector3(0, WorldData.PlaneHeight, 0), Vector3.zero);
+                OverallSoulAbsorbSession om = EntitySessionFactory.CreateSession<OverallSoulAbsorbSession>(ss, "OverallSoulAbsorb_" + ss.Id.ToString(), "MonsterRoot", new Vector3(0, Singleton<BattleData>.Instance.MapY, 0), Vector3.zero);
                 Singleton<BattleData>.Instance.OverallSoulAbsorbMonster = om;
             }
             // Each instance gets its own absorb entry; OnSkillCdEnd looks it up and Release

@@ -284,7 +284,7 @@ namespace CellWar
 
             // The camp-change buff is played last, after ownership is set. Its OnBuffEnter then
             // resets the point to idle and plays the capture clip.
-            PlayBuff(this.changeCampBuff);
+            PlayBuff(this.changeCampBuff, null);
 
             // The capture tip reports the new owner's host/guest side and whether the point is on
             // the positive-x half of the map.

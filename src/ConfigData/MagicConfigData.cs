@@ -30,7 +30,7 @@ namespace ConfigData
             {
                 // SquareLength, SquareWidth and CircularRadius are only filled as a side effect of
                 // reading WarningType. Read WarningType first.
-                if (_WarningType == MagicWarningType.None)
+                if (_WarningType == MagicWarningType.Null)
                 {
                     // WarningRange is read as "kind_a_b". Kind 1 is a rectangle of length a and
                     // width b; for example "1_4_2" gives 4 by 2. Kind 2 is a circle of radius a,

@@ -13,5 +13,9 @@ namespace ConfigData
         EnemySide = 2,
         //所有
         All = 3,
+        TopRight = 4,
+        ButtomLeft = 5,
+        InPlay = 6,
+        OutPlay = 7,
     }
 }

@@ -5,6 +5,7 @@ namespace ConfigData
     /// </summary>
     public enum MonsterBattleType
     {
+        None = 0,
         /// <summary>
         /// 地面
         /// </summary>

@@ -117,20 +117,29 @@ namespace UnityEngine
             }
             if (name.IndexOf('/') >= 0)
             {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string first = slash < 0 ? path : path.Substring(0, slash);
-                string rest = slash < 0 ? null : path.Substring(slash + 1);
-                foreach (GameObject root in PlayerLoop.LiveObjects())
+                // a path: the object's own name and its parents' names from the end; a leading '/'
+                // asks for the whole path from a root
+                bool fromRoot = name[0] == '/';
+                string[] parts = name.Trim('/').Split('/');
+                foreach (GameObject go in PlayerLoop.LiveObjects())
                 {
-                    if ((object)root.m_transform.m_parent != null || root.name != first || !root.m_inWorld)
+                    if (!go.activeInHierarchy || go.name != parts[parts.Length - 1])
                     {
                         continue;
                     }
-                    Transform t = rest == null ? root.m_transform : root.m_transform.FindNoCreate(rest);
-                    if ((object)t != null && t.gameObject.activeInHierarchy)
+                    Transform t = go.m_transform;
+                    int i = parts.Length - 2;
+                    for (; i >= 0; i--)
                     {
-                        return t.gameObject;
+                        t = t.m_parent;
+                        if ((object)t == null || t.gameObject.name != parts[i])
+                        {
+                            break;
+                        }
+                    }
+                    if (i < 0 && (!fromRoot || (object)t.m_parent == null))
+                    {
+                        return go;
                     }
                 }
                 return null;

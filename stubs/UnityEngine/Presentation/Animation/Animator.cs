@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: the animator. Nothing is animated; it records the state played
 // and its parameters. A state lasts one second of game time, so normalizedTime is the time since
-// the state started times speed, and keeps growing past 1. The state starts again (with no name)
-// whenever the animator is enabled, as Unity restarts the default state.
+// the state started times speed, and keeps growing past 1. When the animator is enabled it starts
+// its default state (with no name) again, as Unity does, unless a state was played meanwhile.
 using System;
 using System.Collections.Generic;
 
@@ -55,6 +55,11 @@ namespace UnityEngine
         private int m_stateHash;
         private float m_stateTime;
         private float m_stateStart;
+        /// <summary>
+        /// The id of the animator whose played state is kept on enable (a copy made by
+        /// Instantiate starts again).
+        /// </summary>
+        private int m_keepStateFor;
 
         /// <summary>
         /// Unity's hash of a state or parameter name; here a fixed 32-bit FNV-1a of its UTF-16
@@ -125,6 +130,7 @@ namespace UnityEngine
         /// </summary>
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
+            m_keepStateFor = GetInstanceID();
             int layerIndex = layer < 0 ? 0 : layer;
             AnimatorStateInfo old = GetCurrentAnimatorStateInfo(layerIndex);
             m_stateHash = stateNameHash;
@@ -169,9 +175,18 @@ namespace UnityEngine
 
         private void OnEnable()
         {
-            m_stateHash = 0;
-            m_stateTime = 0f;
-            m_stateStart = Time.time;
+            if (m_keepStateFor != GetInstanceID())
+            {
+                m_stateHash = 0;
+                m_stateTime = 0f;
+                m_stateStart = Time.time;
+            }
+            m_keepStateFor = GetInstanceID();
+        }
+
+        private void OnDisable()
+        {
+            m_keepStateFor = 0;
         }
     }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using XLua;
 
 namespace XLuaTest
 {

@@ -97,7 +97,7 @@ namespace BelriLix
         protected override void UpdatePerSecond()
         {
             base.UpdatePerSecond();
-
+            if (luaUpdatePerSecond != null) luaUpdatePerSecond();
         }
 
         // Use this for OnDestroy

@@ -8,18 +8,32 @@ namespace CellWar
     public class ServerPath
     {
         /// <summary>
-        /// These addresses are empty here, so callers get an empty string unless they are set
-        /// elsewhere.
+        /// Each address comes from the shipped settings file Resources/serverpath.json under its
+        /// field name; an address the file does not name keeps the value written here.
         /// </summary>
-        public static readonly string DebugGameServerPath = string.Empty;
-        public static readonly string ReleaseGameServerPath = string.Empty;
-        public static readonly string DebugBattleServerPath = string.Empty;
-        public static readonly string ReleaseBattleServerPath = string.Empty;
+        public static readonly string DebugGameServerPath = Setting("DebugGameServerPath", string.Empty);
+        public static readonly string ReleaseGameServerPath = Setting("ReleaseGameServerPath", string.Empty);
+        public static readonly string DebugBattleServerPath = Setting("DebugBattleServerPath", string.Empty);
+        public static readonly string ReleaseBattleServerPath = Setting("ReleaseBattleServerPath", string.Empty);
         public const string sdkLoginServerPath = "https://auth.example/authentication";
+        private static LitJson.JsonData m_setting;
+
+        /// <summary>
+        /// Reads the settings file once, on the first address asked for.
+        /// </summary>
+        private static string Setting(string key, string value)
+        {
+            if (m_setting == null)
+            {
+                TextAsset file = Resources.Load<TextAsset>("serverpath");
+                m_setting = file != null ? LitJson.JsonMapper.ToObject(file.text) : new LitJson.JsonData();
+            }
+            return m_setting.ContainsKey(key) ? (string)m_setting[key] : value;
+        }
 
         public static string GetLoginServerPath()
         {
-            return sdkLoginServerPath;
+            return Setting("sdkLoginServerPath", sdkLoginServerPath);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace CellWar
 
             DontDestroyOnLoad(this);
             
-            if (AppRunModel == AppMode.Local)
+            if (AppRunModel == AppMode.Developing)
             {
                 Singleton<BundleManager>.Instance.IsLoadInEditor = true;
                 Singleton<LuaManager>.Instance.IsLoadBundle = false;

@@ -203,6 +203,19 @@ namespace CellWar
 
         }
 
+        public int RankConfigCount()
+        {
+            return ConfigDataManager<DivisionsConfigData>.Instance.configDataDic.Count;
+        }
+
+        /// <summary>
+        /// The current season, row 1 of the season table.
+        /// </summary>
+        public SeasonConfigData GetSeasonConfig()
+        {
+            return ConfigDataManager<SeasonConfigData>.Instance.GetConfigData(1);
+        }
+
         /// <summary>
         /// 游戏初始化
         /// </summary>

@@ -333,6 +333,11 @@ namespace ConfigData
         public string BuffDec;
 
         /// <summary>
+        /// The buff's triggers, "Key(a,b,c)" each; BuffManager builds the buff from them.
+        /// </summary>
+        public List<string> Triggers = new List<string>();
+
+        /// <summary>
         /// Maps a float key to the effect info for that key.
         /// </summary>
         public class BuffFxInfos: Dictionary<float, BuffFxInfo> { }

@@ -1172,7 +1172,7 @@ namespace CellWar
                 }
 
                 if (Singleton<AstarPathManager>.Instance.IsAroundWalkable(SessionData.NavigationType, SessionData.Position,
-                    SessionData.BodyLevel, SessionData.BodyShape, SessionData.Id) && SessionData.MoveTarget != Vector3.zero)
+                    SessionData.BodyLevel, SessionData.BodyShape, SessionData.Id, 0, true) && SessionData.MoveTarget != Vector3.zero)
                 {
                     Vector3 dir1 = SessionData.MoveTarget - SessionData.Position;
                     float dirDist = FloatTool.Round(Vector3.Angle(SessionData.Forward, dir1), 4);

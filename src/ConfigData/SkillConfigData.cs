@@ -24,5 +24,10 @@ namespace ConfigData {
         /// 技能位移距离
         /// </summary>
         public float MoveDistance;
+
+        /// <summary>
+        /// The skill's triggers, "Key(a,b,c)" each; SkillManager builds the skill from them.
+        /// </summary>
+        public System.Collections.Generic.List<string> Triggers = new System.Collections.Generic.List<string>();
     }
 }

@@ -69,7 +69,7 @@ namespace SimpleAstar
         public AstarNode[] NeightbourNodes = new AstarNode[8];
 
         /// <summary>
-        /// Unwalkable nodes start at Level1 blocking, walkable ones at LevelNone.
+        /// Unwalkable nodes start at Light blocking, walkable ones at Empty.
         /// </summary>
         public AstarNode(bool walkable, Vector3 wordPos, int nodeX, int nodeZ)
         {
@@ -79,11 +79,11 @@ namespace SimpleAstar
             z = nodeZ;
             if (walkable == true)
             {
-                OLevel = BodyLevelType.LevelNone;
+                OLevel = BodyLevelType.Empty;
             }
             else
             {
-                OLevel = BodyLevelType.Level1;
+                OLevel = BodyLevelType.Light;
             }
             ObstacleId = 0;
 

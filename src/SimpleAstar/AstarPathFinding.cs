@@ -94,9 +94,8 @@ namespace SimpleAstar
                 bottom = 0;
             }
 
-            // Heap capacity is the box area. It counts (right-left)*(top-bottom), not the
-            // inclusive cell count, so a box with zero width or height gives capacity 0.
-            int maxSize = (right - left) * (top - bottom);
+            // Heap capacity is the inclusive cell count of the box, since each cell enters once.
+            int maxSize = (right - left + 1) * (top - bottom + 1);
 
             // Marks the start as its own parent. RetracePath stops at the start by reference, so
             // the start needs no real parent.

@@ -1,6 +1,7 @@
 using BelriLix;
 using ConfigData;
 using SimpleSys;
+using SimpleECS;
 using UnityEngine;
 
 

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using MonoEngine;
 using SimpleSys;
+using SimpleECS;
 
 namespace CellWar
 {

@@ -175,6 +175,7 @@ namespace SimpleECS
             UpdateCallback = null;
             FixedUpdateCallback = null;
             Loaded = false;
+            foreach (var group in GroupLookup.Values) group.Destroy();
             GroupLookup.Clear();
             componentIDLookup.Clear();
             m_sys.Clear();

@@ -24,10 +24,10 @@ namespace SimpleECS
 		{
 			get
 			{
-				// Built lazily on first access. It stays null while EntityManager has no instance.
+				// Built lazily on first access. It stays null until EntityManager is loaded.
 				// An entity listed in several single-component groups is added once, because
 				// OnEnableComponent skips known IDs and entities missing any component.
-				if (_i == null && BelriLix.Singleton<EntityManager>.Instance != null)
+				if (_i == null && EntityManager.Loaded)
 				{
 					_i = BelriLix.Singleton<EntityManager>.Instance.GetGroup<C1, C2, C3, C4, C5>();
 					_i.AddEntities(Group<C1>.Instance.GetEntities());

@@ -42,7 +42,7 @@ namespace SimpleAstar
 
         /// <summary>
         /// Builds a grid of cells 2*nodeRadius wide over width x height centred on this object. A
-        /// cell whose centre lies over a collider of unwalkableMask is not walkable. Cells at the
+        /// cell that touches a collider of unwalkableMask is not walkable. Cells at the
         /// edge get an unwalkable stand-in for their missing neighbours.
         /// </summary>
         public void CreateNode(MapNavigationType mapType, float nodeRadius, float width, float height, LayerMask unwalkableMask)
@@ -55,14 +55,12 @@ namespace SimpleAstar
             m_leftBottom = FloatTool.RoundVector3(transform.position, 4) - new Vector3(width * 0.5f, 0, height * 0.5f);
 
             Nodes = new AstarNode[NodeCountX, NodeCountZ];
-            RaycastHit hit;
             for (int x = 0; x < NodeCountX; x++)
             {
                 for (int z = 0; z < NodeCountZ; z++)
                 {
                     Vector3 pos = FloatTool.RoundVector3(m_leftBottom + new Vector3(x * m_nodeDiameter + nodeRadius, 0, z * m_nodeDiameter + nodeRadius), 4);
-                    Ray ray = new Ray(new Vector3(pos.x, pos.y + 100f, pos.z), Vector3.down);
-                    bool walkable = !Physics.Raycast(ray, out hit, 200f, unwalkableMask);
+                    bool walkable = !Physics.CheckSphere(pos, nodeRadius, unwalkableMask);
                     Nodes[x, z] = new AstarNode(walkable, pos, x, z);
                     Nodes[x, z].Id = z * NodeCountX + x + 1;
                 }

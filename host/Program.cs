@@ -75,13 +75,16 @@ namespace CellWar.Host
             s_app.AddComponent(Starter("AppSetting"));
         }
 
-        /// <summary>What each scene holds: its starter, or the map's placeholders.</summary>
+        /// <summary>What each scene holds: its starter and camera, or the map's placeholders.</summary>
         private static void BuildScene(string name)
         {
             switch (name)
             {
                 case "LoginScene": new GameObject("StartSceneInit").AddComponent(Starter("StartSceneInit")); break;
-                case "MainScene": new GameObject("MainSceneInit").AddComponent(Starter("MainSceneInit")); break;
+                case "MainScene":
+                    new GameObject("MainSceneInit").AddComponent(Starter("MainSceneInit"));
+                    MainCamera(Vector3.zero, Quaternion.identity);
+                    break;
                 case "BattleScene": new GameObject("BattleSceneInit").AddComponent(Starter("BattleSceneInit")); break;
                 case "Scene01_A": BuildMap(0f); break;
                 case "Scene01_B": BuildMap(180f); break;
@@ -102,11 +105,17 @@ namespace CellWar.Host
             ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 60f);
             new GameObject("border").transform.SetParent(ground.transform, false);
             new GameObject("block").transform.SetParent(ground.transform, false);
+            MainCamera(Quaternion.Euler(0f, yaw, 0f) * new Vector3(0f, 40f, -20f), Quaternion.Euler(60f, yaw, 0f));
+        }
+
+        /// <summary>The scene's main camera.</summary>
+        private static void MainCamera(Vector3 position, Quaternion rotation)
+        {
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
-            camera.transform.position = Quaternion.Euler(0f, yaw, 0f) * new Vector3(0f, 40f, -20f);
-            camera.transform.rotation = Quaternion.Euler(60f, yaw, 0f);
+            camera.transform.position = position;
+            camera.transform.rotation = rotation;
         }
 
         /// <summary>Runs the player loop for that long in real time, about 30 frames a second.</summary>

@@ -129,6 +129,7 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(name, false);
                 go.m_lenient = true;
+                go.AddComponent(typeof(RectTransform));
                 return type == typeof(GameObject) || type == typeof(Object) ? (Object)go : go.GetComponent(type);
             }
             if (type == typeof(TextAsset))

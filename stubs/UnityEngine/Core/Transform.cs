@@ -174,10 +174,9 @@ namespace UnityEngine
                     GameObject blank = new GameObject(part, cur.m_gameObject.m_inWorld);
                     blank.m_lenient = true;
                     blank.layer = cur.m_gameObject.layer;
-                    if (cur is RectTransform)
-                    {
-                        blank.AddComponent(typeof(RectTransform));
-                    }
+                    // a RectTransform from the start, so that a later GetComponent<RectTransform>
+                    // finds it rather than replacing a Transform that callers already hold
+                    blank.AddComponent(typeof(RectTransform));
                     blank.transform.SetParent(cur, false);
                     next = blank.transform;
                 }

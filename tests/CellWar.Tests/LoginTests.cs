@@ -19,5 +19,55 @@ namespace CellWar.Tests
             Assert.Equal("ada", GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName").GetComponent<Text>().text);
             GameRun.Quit();
         }
+
+        /// <summary>
+        /// J3: a start logs in with the account saved in PlayerPrefs, whoever the SDK signs in.
+        /// </summary>
+        [Fact]
+        public void AStartLogsInWithTheSavedAccount()
+        {
+            string data = GameRun.Boot("eve");
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            PlayerPrefs.SetString("CellWar_Account", "eve");
+            PlayerPrefs.Save();
+            GameRun.Boot("zed", data);
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+
+            Assert.Equal("eve", GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName").GetComponent<Text>().text);
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// B5: the first start writes GameLocalData with the volumes and the default model; what
+        /// is saved there is read back at the next start.
+        /// </summary>
+        [Fact]
+        public void LocalDataIsSavedAndReadBackAtTheNextStart()
+        {
+            string data = GameRun.Boot("lou");
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            Assert.EndsWith("Favorite:20101", System.IO.File.ReadAllText(System.IO.Path.Combine(data, "GameLocalData")));
+            MusicManager.Instance.SetMusicVolume(0.25f);
+            GameData.Instance.DisplayModelId = 20102;
+            BelriLix.Singleton<BelriLix.LocalDataManager>.Instance.SaveData();
+
+            GameRun.Boot("lou", data);
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            Assert.Equal(0.25f, MusicManager.Instance.MusicVolume);
+            Assert.Equal(20102, GameData.Instance.DisplayModelId);
+            GameRun.Quit();
+        }
+
+        /// <summary>B7: each screen starts its own music: the main screen, then the deck choice.</summary>
+        [Fact]
+        public void EachScreenStartsItsMusic()
+        {
+            GameRun.Boot("mo");
+            AudioSource.PlayedClips.Clear();
+            GameRun.Until(() => AudioSource.PlayedClips.Contains("BGM_Mainloop"));
+            BelriLix.Singleton<BelriLix.ContextManager>.Instance.OpenNoCanvasUI<PrewarReadyEntry>();
+            GameRun.Until(() => AudioSource.PlayedClips.Contains("BGM_Match"));
+            GameRun.Quit();
+        }
     }
 }

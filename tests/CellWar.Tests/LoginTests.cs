@@ -38,6 +38,23 @@ namespace CellWar.Tests
         }
 
         /// <summary>
+        /// J3, J22: while the login server does not answer, the login screen shows the net-fault
+        /// tip after a second; once it answers, the login goes on to the main screen.
+        /// </summary>
+        [Fact]
+        public void ASlowLoginShowsTheNetFaultTipAndGoesOn()
+        {
+            lock (GameServer.Program.Gate)
+            {
+                GameRun.Boot("sly");
+                GameRun.Until(() => GameRun.Find("UIRoot/TopUICanvas/TipEntry/TipView/Reconnect/NetFaultTip") != null);
+                Assert.NotNull(GameRun.Find("UIRoot/BottomUICanvas/LoginEntry"));
+            }
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.Quit();
+        }
+
+        /// <summary>
         /// B5: the first start writes GameLocalData with the volumes and the default model; what
         /// is saved there is read back at the next start.
         /// </summary>

@@ -3,6 +3,7 @@
 // hold, runs the player loop in real time and reads typed commands from standard input:
 //   click|press|release PATH, drag PATH DX DY, type PATH TEXT, touch X Y, touchdrag X1 Y1 X2 Y2,
 //   key NAME, wait SECONDS, pause SECONDS, show [PATH], quit
+// A PATH ending in #N names the N-th (from 0) active same-named sibling, e.g. a list's cards.
 // Options: --data DIR (persistentDataPath), --seconds N (stop N seconds after the input ends).
 using System;
 using System.Collections.Concurrent;
@@ -171,11 +172,28 @@ namespace CellWar.Host
             Frames(FrameSeconds);
         }
 
+        /// <summary>
+        /// The active object at path; "PATH#N" takes the N-th (from 0) active child of that name
+        /// under PATH's parent, for same-named siblings such as a list's cards.
+        /// </summary>
         private static GameObject Find(string path)
         {
-            GameObject go = GameObject.Find(path);
+            int hash = path.LastIndexOf('#');
+            GameObject go = hash < 0 ? GameObject.Find(path) : Nth(path.Substring(0, hash), int.Parse(path.Substring(hash + 1)));
             if (go == null) Console.WriteLine("no active object: " + path);
             return go;
+        }
+
+        private static GameObject Nth(string path, int n)
+        {
+            int slash = path.LastIndexOf('/');
+            GameObject parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
+            for (int i = 0; parent != null && i < parent.transform.childCount; i++)
+            {
+                Transform child = parent.transform.GetChild(i);
+                if (child.name == path.Substring(slash + 1) && child.gameObject.activeInHierarchy && n-- == 0) return child.gameObject;
+            }
+            return null;
         }
 
         /// <summary>A touch (and the mouse) at a screen point, moved by delta over a few frames.</summary>

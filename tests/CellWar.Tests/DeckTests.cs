@@ -229,7 +229,7 @@ namespace CellWar.Tests
 
         private static string Text(string path)
         {
-            return GameRun.Find(path).GetComponent<Text>().text;
+            return GameRun.Find(path)?.GetComponent<Text>().text;
         }
 
         /// <summary>The names on the active cards under that path, in order.</summary>

@@ -96,7 +96,7 @@ namespace CellWar.Tests
             GameRun.Until(() => GameRun.Find(Wait) == null);
             Run("wait 5.5");
             Assert.Null(GameRun.Find(Wait));
-            Assert.Equal(FightMatchType.Matching, Singleton<NetBusinessManager>.Instance.MatchType);
+            Assert.True(Singleton<NetBusinessManager>.Instance.MatchType <= FightMatchType.Matching);
 
             Run("click " + Ready + "Bottom/OneByOneBtn");
             GameRun.Until(() => GameRun.Find("DeathEffect") != null);

@@ -54,6 +54,22 @@ namespace CellWar.Tests
             GameRun.Quit();
         }
 
+        /// <summary>J22: a prompt the server sends shows its tip from the tips table.</summary>
+        [Fact]
+        public void AServerPromptShowsItsTip()
+        {
+            GameRun.Boot("pam");
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            lock (GameServer.Program.Gate)
+            {
+                GameServer.GameService.Open("pam").Connection.Send((int)ProtoVO.Game.COMMON_PROMPT, new ProtoVO.S2CPrompt { promptId = 601, protocolCode = 3001 });
+            }
+            GameRun.Until(() => GameRun.Find("UIRoot/TopUICanvas/TipEntry/TipView/TipEvent") != null);
+
+            Assert.Equal("匹配失败，请稍后再试", GameRun.Find("UIRoot/TopUICanvas/TipEntry/TipView/TipEvent").GetComponent<Text>().text);
+            GameRun.Quit();
+        }
+
         /// <summary>
         /// B5: the first start writes GameLocalData with the volumes and the default model; what
         /// is saved there is read back at the next start.

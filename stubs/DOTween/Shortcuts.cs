@@ -175,11 +175,12 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>
-        /// Stops the tween; with complete it first jumps to its end value and completes.
+        /// Stops the tween; with complete it first jumps to its end value and completes. A null
+        /// tween is let be, as DOTween does.
         /// </summary>
         public static void Kill(this Tween t, bool complete = false)
         {
-            t.KillTween(complete);
+            t?.KillTween(complete);
         }
     }
 

@@ -88,7 +88,7 @@ namespace UnityEngine
                 fingerId = fingerId,
                 phase = phase,
                 position = position,
-                rawPosition = position,
+                rawPosition = i >= 0 && phase != TouchPhase.Began ? s_touches[i].rawPosition : position,
                 deltaPosition = position - last,
                 deltaTime = Time.deltaTime,
                 tapCount = 1

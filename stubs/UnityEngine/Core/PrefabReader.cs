@@ -8,7 +8,7 @@
 // A field (or property) value is a number, bool, string, enum name, an array for a vector, color
 // or quaternion, an array for an array or list, or, for a reference to an object, the path of an
 // object inside the prefab ("" is the root, "a/b" a descendant), taking the component of the
-// field's type there. The objects are lenient (see GameObject.cs).
+// field's type there; for an asset (not a component) the string names a blank asset of that type. The objects are lenient (see GameObject.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -198,6 +198,13 @@ namespace UnityEngine
                     list.Add(Convert(x, et, root));
                 }
                 return list;
+            }
+            if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+            {
+                // an asset the prefab refers to (an animator controller...): a blank one of that name
+                Object asset = (Object)Activator.CreateInstance(type);
+                asset.name = v.GetString();
+                return asset;
             }
             if (typeof(Object).IsAssignableFrom(type))
             {

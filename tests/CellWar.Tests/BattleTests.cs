@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using System.Linq;
+using BelriLix;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace CellWar.Tests
+{
+    public class BattleTests
+    {
+        private const string Hud = "UIRoot/BottomUICanvas/BattleEntry/BattleUIView";
+
+        /// <summary>
+        /// J19: the server's frames drive the lockstep; the HUD shows the starting energy, mana,
+        /// move times and population, and the round countdown runs down.
+        /// </summary>
+        [Fact]
+        public void TheBattleRunsOnTheServersFramesAndTheHudShowsIt()
+        {
+            StartBattle("j19");
+            int played = FrameDataManager.Instance.PlayFrameIndex;
+            string time = Text(Hud + "/Time/Text");
+            GameRun.Until(() => FrameDataManager.Instance.PlayFrameIndex > played + 50);
+
+            // 50 turns of 2 logic frames of 0.033 s: 3.3 s of game time.
+            Assert.InRange(int.Parse(time) - int.Parse(Text(Hud + "/Time/Text")), 3, 4);
+            Assert.Equal(new[] { "30", "10", "3", "0" }, new[] { "Energy", "PsychicForce", "MoveTime", "Pop" }.Select(v => Text(Hud + "/Cost/" + v + "/Value")));
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// J13: a race card dropped on the enemy's half builds on the own half once the server
+        /// echoes it, and spends its energy; with too little energy the tip shows and nothing is sent.
+        /// </summary>
+        [Fact]
+        public void ARaceCardDroppedOnTheMapBuildsOnTheOwnHalfAndSpendsEnergy()
+        {
+            StartBattle("j13");
+            PlayerSessionData self = Singleton<GameData>.Instance.SelfSession;
+            GameRun.Until(() => GameRun.Find(Hud + "/Races/Race_1") != null);
+            DragCard(Hud + "/Races/Race_1", new Vector3(0f, 0f, 3f));
+            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
+
+            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
+            Assert.Equal(self.Camp, race.SessionData.Camp);
+            Assert.True(race.SessionData.Position.z <= Singleton<MapData>.Instance.Grid.Nodes[0, 7].Position.z);
+            GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "26");
+
+            // 4 + 6 + 8 + 10 of the 30 leave too little for a fifth.
+            for (int built = 2; built <= 4; built++)
+            {
+                DragCard(Hud + "/Races/Race_1", new Vector3(-5f + 1.5f * built, 0f, -2.5f));
+                GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == built);
+            }
+            GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "2");
+            DragCard(Hud + "/Races/Race_1", new Vector3(3f, 0f, -2.5f));
+            Assert.Equal("能量不足", Text(Hud + "/TipEvent"));
+            int frame = Singleton<BattleData>.Instance.FrameCount;
+            GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > frame + 30);
+            Assert.Equal(4, Singleton<BattleData>.Instance.RaceDic.Count);
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// The lockstep plays turns in order from 1, waits for a missing one and asks the server
+        /// for it, drops played and repeated turns, and catches up faster as the backlog grows.
+        /// </summary>
+        [Fact]
+        public void TurnsPlayInOrderAndAMissingOneIsAskedFor()
+        {
+            FrameDataManager frames = new FrameDataManager();
+            frames.Initialize();
+            List<MvcSignalData> asked = new List<MvcSignalData>();
+            Singleton<PlayerSignal>.Instance.GetFrameData.AddListener(asked.Add);
+            frames.AddOneFrame(3, new Queue<NetAction>());
+            frames.AddOneFrame(2, new Queue<NetAction>());
+            Assert.False(frames.HasFrameData);
+            frames.ProcessLossFrame();
+            Assert.Equal(new[] { 1, 2 }, new[] { asked.Single().Index, asked.Single().Count });
+
+            frames.AddOneFrame(1, new Queue<NetAction>());
+            frames.AddOneFrame(1, new Queue<NetAction>());
+            for (int turn = 1; turn <= 3; turn++)
+            {
+                Assert.True(frames.HasFrameData);
+                frames.UpdateFrameData();
+            }
+            frames.AddOneFrame(2, new Queue<NetAction>());
+            Assert.Equal(4, frames.PlayFrameIndex);
+            Assert.Equal(0, frames.FrameDataCount);
+
+            int[] speeds = Enumerable.Range(4, 10).Select(i => { frames.AddOneFrame(i, new Queue<NetAction>()); return frames.ProcessSpeed; }).ToArray();
+            Assert.Equal(new[] { 1, 1, 1, 1, 2, 2, 2, 2, 3, 3 }, speeds);
+            Singleton<PlayerSignal>.Despose();
+        }
+
+        /// <summary>
+        /// Boots as user, starts a 1v1 match as the match screen's 1V1 button does (the request,
+        /// and the wait screen once the server takes it) and waits for the battle's HUD.
+        /// </summary>
+        private static void StartBattle(string user)
+        {
+            GameRun.Boot(user);
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            Singleton<PlayerSignal>.Instance.ApplyMatchCallBack.AddListener(() => Singleton<ContextManager>.Instance.OpenNoCanvasUI<PrewarMatchEntry>(string.Empty, UISortType.BottomUI));
+            Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
+            GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 10 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);
+        }
+
+        private static string Text(string path)
+        {
+            return GameRun.Find(path).GetComponent<Text>().text;
+        }
+
+        /// <summary>A finger presses a card, drags it to a point of the map and lets go there.</summary>
+        private static void DragCard(string card, Vector3 world)
+        {
+            GameObject go = GameRun.Find(card);
+            Vector2 at = Camera.main.WorldToScreenPoint(world);
+            Input.FeedTouch(0, TouchPhase.Began, at);
+            Input.FeedMouse(at);
+            PointerInput.Press(go);
+            PlayerLoop.Frame(1f / 30f);
+            Input.FeedTouch(0, TouchPhase.Moved, at);
+            PointerInput.Drag(go, new Vector2(0f, 100f));
+            PlayerLoop.Frame(1f / 30f);
+            Input.FeedTouch(0, TouchPhase.Ended, at);
+            PointerInput.Release(go);
+            PlayerLoop.Frame(1f / 30f);
+        }
+    }
+}

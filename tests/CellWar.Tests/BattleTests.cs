@@ -20,6 +20,7 @@ namespace CellWar.Tests
         public void TheBattleRunsOnTheServersFramesAndTheHudShowsIt()
         {
             StartBattle("j19");
+            GameRun.Until(() => Text(Hud + "/Time/Text") != string.Empty);
             int played = FrameDataManager.Instance.PlayFrameIndex;
             string time = Text(Hud + "/Time/Text");
             GameRun.Until(() => FrameDataManager.Instance.PlayFrameIndex > played + 50);
@@ -60,6 +61,54 @@ namespace CellWar.Tests
             int frame = Singleton<BattleData>.Instance.FrameCount;
             GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > frame + 30);
             Assert.Equal(4, Singleton<BattleData>.Instance.RaceDic.Count);
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// J14: a tap on an own building and one of its monster cards picks the monster; at the
+        /// round end the building produces it and it walks off toward the enemy.
+        /// </summary>
+        [Fact]
+        public void ABuildingProducesThePickedMonsterAtTheRoundEndAndItWalks()
+        {
+            StartBattle("j14");
+            GameRun.Until(() => GameRun.Find(Hud + "/Races/Race_1") != null);
+            DragCard(Hud + "/Races/Race_1", new Vector3(0f, 0f, -2.5f));
+            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
+            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
+            GeneratorMonsterComponent generator = race.GetElement<GeneratorMonsterComponent>();
+            GameRun.Until(() => generator.IsDeployEnd);
+            Tap(race.transform.position);
+            PointerInput.Click(GameRun.Find(Hud + "/Monsters/Monster_1"));
+            Assert.Equal(20101, generator.CurSelectMonsterId);
+            int towers = Singleton<BattleData>.Instance.MonsterDic.Count;
+            GameRun.Until(() => Singleton<BattleData>.Instance.MonsterDic.Count > towers, 70f);
+            MonsterSession monster = Singleton<BattleData>.Instance.MonsterDic.Values.Last();
+            Assert.Equal((20101, race.SessionData.Camp), (monster.SessionData.ConfigData.TypeId, monster.SessionData.Camp));
+            float born = monster.SessionData.Position.z;
+            GameRun.Until(() => monster.SessionData.Position.z > born + 1f);
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// J20: the enemy king tower's death ends the fight; the settlement shows the win and the
+        /// score from the server, the rank's score is the new one, and Close goes back to the main
+        /// screen.
+        /// </summary>
+        [Fact]
+        public void TheEnemyKingTowersDeathWinsAndCloseReturnsToTheMainScreen()
+        {
+            StartBattle("j20");
+            MonsterSession king = Singleton<BattleData>.Instance.MonsterDic.Values.Single(m => m.SessionData.ConfigData.TypeId == 29999 && m.SessionData.Camp != Singleton<GameData>.Instance.SelfSession.Camp);
+            king.RemoveAllHp(null);
+            string settlement = Hud + "/SettlementView";
+            GameRun.Until(() => GameRun.Find(settlement + "/ResultInfo/ResultWin") != null);
+
+            Assert.Null(GameRun.Find(settlement + "/ResultInfo/ResultLose"));
+            Assert.Equal("<color=#f8c102>+30</color>", Text(settlement + "/ResultInfo/ScoreImage/ResultScore"));
+            Assert.Equal(30, Singleton<GameData>.Instance.MyScore);
+            PointerInput.Click(GameRun.Find(settlement + "/CloseBtn"));
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
             GameRun.Quit();
         }
 
@@ -112,6 +161,17 @@ namespace CellWar.Tests
         private static string Text(string path)
         {
             return GameRun.Find(path).GetComponent<Text>().text;
+        }
+
+        /// <summary>A finger taps the map at a point.</summary>
+        private static void Tap(Vector3 world)
+        {
+            Vector2 at = Camera.main.WorldToScreenPoint(world);
+            Input.FeedMouse(at);
+            Input.FeedTouch(0, TouchPhase.Began, at);
+            PlayerLoop.Frame(1f / 30f);
+            Input.FeedTouch(0, TouchPhase.Ended, at);
+            PlayerLoop.Frame(1f / 30f);
         }
 
         /// <summary>A finger presses a card, drags it to a point of the map and lets go there.</summary>

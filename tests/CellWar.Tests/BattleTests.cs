@@ -91,6 +91,29 @@ namespace CellWar.Tests
         }
 
         /// <summary>
+        /// J16: a magic card dropped on the enemy's side casts there once the server echoes it:
+        /// the spell hurts the enemy tower under it and mana is spent; without mana the tip shows.
+        /// </summary>
+        [Fact]
+        public void AMagicCardDroppedOnTheEnemySideHitsThereAndSpendsMana()
+        {
+            StartBattle("j16");
+            string card = Hud + "/Magic/BattleMagicCard(Clone)";
+            GameRun.Until(() => GameRun.Find(card) != null);
+            MonsterSession tower = Singleton<BattleData>.Instance.MonsterDic.Values.First(m => m.SessionData.ConfigData.TypeId == 29998 && m.SessionData.Camp != Singleton<GameData>.Instance.SelfSession.Camp);
+            DragCard(card, tower.SessionData.Position);
+            GameRun.Until(() => Text(Hud + "/Cost/PsychicForce/Value") == "6");
+            // The meteor: 3 times the magic tower's attack of 30.
+            GameRun.Until(() => tower.SessionData.Hp < tower.SessionData.FullHp);
+            Assert.Equal(tower.SessionData.FullHp - 90, tower.SessionData.Hp);
+            DragCard(card, tower.SessionData.Position);
+            GameRun.Until(() => Text(Hud + "/Cost/PsychicForce/Value") == "2");
+            DragCard(card, tower.SessionData.Position);
+            Assert.Equal("精神力不足", Text(Hud + "/TipEvent"));
+            GameRun.Quit();
+        }
+
+        /// <summary>
         /// J20: the enemy king tower's death ends the fight; the settlement shows the win and the
         /// score from the server, the rank's score is the new one, and Close goes back to the main
         /// screen.

@@ -78,7 +78,7 @@ namespace CellWar.Tests
             RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
             GeneratorMonsterComponent generator = race.GetElement<GeneratorMonsterComponent>();
             GameRun.Until(() => generator.IsDeployEnd);
-            Tap(race.transform.position);
+            Touch(race.transform.position, race.transform.position);
             PointerInput.Click(GameRun.Find(Hud + "/Monsters/Monster_1"));
             Assert.Equal(20101, generator.CurSelectMonsterId);
             int towers = Singleton<BattleData>.Instance.MonsterDic.Count;
@@ -87,6 +87,30 @@ namespace CellWar.Tests
             Assert.Equal((20101, race.SessionData.Camp), (monster.SessionData.ConfigData.TypeId, monster.SessionData.Camp));
             float born = monster.SessionData.Position.z;
             GameRun.Until(() => monster.SessionData.Position.z > born + 1f);
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// J15: an own building dragged to an empty cell moves there once the server echoes it and
+        /// frees its old cell.
+        /// </summary>
+        [Fact]
+        public void ABuildingDraggedToAnEmptyCellMovesThere()
+        {
+            StartBattle("j15");
+            GameRun.Until(() => GameRun.Find(Hud + "/Races/Race_1") != null);
+            DragCard(Hud + "/Races/Race_1", new Vector3(0f, 0f, -2.5f));
+            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
+            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
+            GameRun.Until(() => race.GetElement<GeneratorMonsterComponent>().IsDeployEnd);
+            Vector3 from = race.SessionData.Position;
+
+            Touch(from, new Vector3(-4.5f, 0f, -3f));
+            GameRun.Until(() => race.SessionData.OriginRacePos.x < -4f);
+
+            Assert.Equal(race.SessionData.OriginRacePos, race.SessionData.Position);
+            Assert.True(Singleton<MapData>.Instance.Grid.IsEmpty(from, 0, 0));
+            Assert.False(Singleton<MapData>.Instance.Grid.IsEmpty(race.SessionData.Position, 0, 0));
             GameRun.Quit();
         }
 
@@ -186,14 +210,21 @@ namespace CellWar.Tests
             return GameRun.Find(path).GetComponent<Text>().text;
         }
 
-        /// <summary>A finger taps the map at a point.</summary>
-        private static void Tap(Vector3 world)
+        /// <summary>A finger touches the map at one point and slides to another (or taps there).</summary>
+        private static void Touch(Vector3 world, Vector3 to)
         {
             Vector2 at = Camera.main.WorldToScreenPoint(world);
+            Vector2 end = Camera.main.WorldToScreenPoint(to);
             Input.FeedMouse(at);
             Input.FeedTouch(0, TouchPhase.Began, at);
             PlayerLoop.Frame(1f / 30f);
-            Input.FeedTouch(0, TouchPhase.Ended, at);
+            for (int i = 1; i <= 5; i++)
+            {
+                Input.FeedTouch(0, TouchPhase.Moved, Vector2.Lerp(at, end, i / 5f));
+                PlayerLoop.Frame(1f / 30f);
+            }
+            Input.FeedMouse(end);
+            Input.FeedTouch(0, TouchPhase.Ended, end);
             PlayerLoop.Frame(1f / 30f);
         }
 

@@ -115,6 +115,35 @@ namespace CellWar.Tests
         }
 
         /// <summary>
+        /// J17: the formation shop's offers are bought for energy and added once the server
+        /// echoes them; with the three slots full, a bought formation replaces the slot of its kind.
+        /// </summary>
+        [Fact]
+        public void FormationBuffsAreBoughtForEnergyAndReplaceTheirKindWhenTheSlotsAreFull()
+        {
+            StartBattle("j17");
+            string view = "UIRoot/BottomUICanvas/BattleEntry/FormationView/OverLayer";
+            PlayerSessionData self = Singleton<GameData>.Instance.SelfSession;
+            // The bought offer moves to the shop's end: formations 1, 2, 3 for 6, 5 and 3.
+            foreach (string energy in new[] { "24", "19", "16" })
+            {
+                PointerInput.Click(GameRun.Find("UIRoot/BottomUICanvas/BattleEntry/FormationView/OpenBtn"));
+                PointerInput.Click(GameRun.Find(view + "/PurchaseView/BuffLeft/ItemBack"));
+                GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == energy);
+                GameRun.Until(() => GameRun.Find(view + "/GetFormation") == null);
+            }
+            Assert.Equal(new[] { 1, 2, 3 }, self.formationManager.GetFormationData().Select(f => f.formationID));
+
+            PointerInput.Click(GameRun.Find("UIRoot/BottomUICanvas/BattleEntry/FormationView/OpenBtn"));
+            PointerInput.Click(GameRun.Find(view + "/PurchaseView/BuffLeft/ItemBack"));
+            Assert.Null(GameRun.Find(view + "/ChangeFormationBuff/CurBuffSec/ChangeBtn"));
+            PointerInput.Click(GameRun.Find(view + "/ChangeFormationBuff/CurBuffFir/ChangeBtn"));
+            GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "10");
+            Assert.Equal(3, self.formationManager.GetFormationData().Count);
+            GameRun.Quit();
+        }
+
+        /// <summary>
         /// J16: a magic card dropped on the enemy's side casts there once the server echoes it:
         /// the spell hurts the enemy tower under it and mana is spent; without mana the tip shows.
         /// </summary>

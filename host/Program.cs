@@ -1,7 +1,7 @@
 // The start: plays Unity's part and no more. It sets the engine stand-in's paths, makes the boot
 // scene (EventSystem and AppSetting), gives each scene the game loads the starter the scene would
 // hold, runs the player loop in real time and reads typed commands from standard input:
-//   click|press|release PATH, drag PATH DX DY, type PATH TEXT, touch X Y, touchdrag X1 Y1 X2 Y2,
+//   click|press|release PATH, drag PATH DX DY, dragto PATH X Y, type PATH TEXT, touch X Y, touchdrag X1 Y1 X2 Y2,
 //   key NAME, wait SECONDS, pause SECONDS, show [PATH], quit
 // Options: --data DIR (persistentDataPath), --seconds N (stop N seconds after the input ends).
 using System;
@@ -134,6 +134,7 @@ namespace CellWar.Host
                 case "press": Pointer(w, go => PointerInput.Press(go)); break;
                 case "release": Pointer(w, go => PointerInput.Release(go)); break;
                 case "drag": Pointer(w, go => PointerInput.Drag(go, new Vector2(float.Parse(w[2]), float.Parse(w[3])))); break;
+                case "dragto": DragTo(w[1], new Vector2(float.Parse(w[2]), float.Parse(w[3]))); break;
                 case "type":
                     GameObject field = Find(w[1]);
                     if (field != null) field.GetComponent<InputField>().text = line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim();
@@ -176,6 +177,26 @@ namespace CellWar.Host
             GameObject go = GameObject.Find(path);
             if (go == null) Console.WriteLine("no active object: " + path);
             return go;
+        }
+
+        /// <summary>
+        /// A finger presses the object at path, drags it and lets go at a screen point, where the
+        /// touch is (a battle card dropped on the map).
+        /// </summary>
+        private static void DragTo(string path, Vector2 at)
+        {
+            GameObject go = Find(path);
+            if (go == null) return;
+            Input.FeedTouch(0, TouchPhase.Began, at);
+            Input.FeedMouse(at);
+            PointerInput.Press(go);
+            Frames(FrameSeconds);
+            Input.FeedTouch(0, TouchPhase.Moved, at);
+            PointerInput.Drag(go, new Vector2(0f, 100f));
+            Frames(FrameSeconds);
+            Input.FeedTouch(0, TouchPhase.Ended, at);
+            PointerInput.Release(go);
+            Frames(FrameSeconds);
         }
 
         /// <summary>A touch (and the mouse) at a screen point, moved by delta over a few frames.</summary>

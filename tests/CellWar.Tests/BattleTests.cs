@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelriLix;
@@ -239,39 +240,19 @@ namespace CellWar.Tests
             return GameRun.Find(path).GetComponent<Text>().text;
         }
 
-        /// <summary>A finger touches the map at one point and slides to another (or taps there).</summary>
+        /// <summary>A finger touches the map at one point and slides to another (the host's touchdrag).</summary>
         private static void Touch(Vector3 world, Vector3 to)
         {
             Vector2 at = Camera.main.WorldToScreenPoint(world);
             Vector2 end = Camera.main.WorldToScreenPoint(to);
-            Input.FeedMouse(at);
-            Input.FeedTouch(0, TouchPhase.Began, at);
-            PlayerLoop.Frame(1f / 30f);
-            for (int i = 1; i <= 5; i++)
-            {
-                Input.FeedTouch(0, TouchPhase.Moved, Vector2.Lerp(at, end, i / 5f));
-                PlayerLoop.Frame(1f / 30f);
-            }
-            Input.FeedMouse(end);
-            Input.FeedTouch(0, TouchPhase.Ended, end);
-            PlayerLoop.Frame(1f / 30f);
+            CellWar.Host.Program.Run(FormattableString.Invariant($"touchdrag {at.x} {at.y} {end.x} {end.y}"));
         }
 
-        /// <summary>A finger presses a card, drags it to a point of the map and lets go there.</summary>
+        /// <summary>A finger presses a card, drags it to a point of the map and lets go there (the host's dragto).</summary>
         private static void DragCard(string card, Vector3 world)
         {
-            GameObject go = GameRun.Find(card);
             Vector2 at = Camera.main.WorldToScreenPoint(world);
-            Input.FeedTouch(0, TouchPhase.Began, at);
-            Input.FeedMouse(at);
-            PointerInput.Press(go);
-            PlayerLoop.Frame(1f / 30f);
-            Input.FeedTouch(0, TouchPhase.Moved, at);
-            PointerInput.Drag(go, new Vector2(0f, 100f));
-            PlayerLoop.Frame(1f / 30f);
-            Input.FeedTouch(0, TouchPhase.Ended, at);
-            PointerInput.Release(go);
-            PlayerLoop.Frame(1f / 30f);
+            CellWar.Host.Program.Run(FormattableString.Invariant($"dragto {card} {at.x} {at.y}"));
         }
     }
 }

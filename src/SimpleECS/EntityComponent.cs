@@ -41,10 +41,15 @@ namespace SimpleECS
         }
 
         /// <summary>
-        /// Leaves the group of C while still attached, so remove callbacks can read it.
+        /// Leaves the group of C while still attached, so remove callbacks can read it. After
+        /// EntityManager.Dispose (the battle released before its objects go) there is no group.
         /// </summary>
         public void DisableComponent()
         {
+            if (!EntityManager.Loaded)
+            {
+                return;
+            }
             entity.m_holders[Group<C>.Instance.ID].Enabled = false;
             Group<C>.Instance.DisableComponent((C)this);
         }
@@ -54,7 +59,10 @@ namespace SimpleECS
         /// </summary>
         public void DestroyComponent()
         {
-            entity.m_holders[Group<C>.Instance.ID] = new ComponentHolder();
+            if (EntityManager.Loaded)
+            {
+                entity.m_holders[Group<C>.Instance.ID] = new ComponentHolder();
+            }
             OnRemove();
         }
 

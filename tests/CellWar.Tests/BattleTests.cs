@@ -170,7 +170,7 @@ namespace CellWar.Tests
         /// <summary>
         /// J20: the enemy king tower's death ends the fight; the settlement shows the win and the
         /// score from the server, the rank's score is the new one, and Close goes back to the main
-        /// screen.
+        /// screen, from where the next match starts afresh.
         /// </summary>
         [Fact]
         public void TheEnemyKingTowersDeathWinsAndCloseReturnsToTheMainScreen()
@@ -186,6 +186,11 @@ namespace CellWar.Tests
             Assert.Equal(30, Singleton<GameData>.Instance.MyScore);
             PointerInput.Click(GameRun.Find(settlement + "/CloseBtn"));
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+
+            // A next match starts a fresh battle.
+            Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
+            GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 100 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);
+            Assert.Equal("30", Text(Hud + "/Cost/Energy/Value"));
             GameRun.Quit();
         }
 

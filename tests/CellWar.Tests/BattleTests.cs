@@ -67,7 +67,8 @@ namespace CellWar.Tests
 
         /// <summary>
         /// J14: a tap on an own building and one of its monster cards picks the monster; at the
-        /// round end the building produces it and it walks off toward the enemy.
+        /// round end the building produces three of them (the population shows them), and they walk
+        /// to the enemy and fight its towers.
         /// </summary>
         [Fact]
         public void ABuildingProducesThePickedMonsterAtTheRoundEndAndItWalks()
@@ -88,6 +89,9 @@ namespace CellWar.Tests
             Assert.Equal((20101, race.SessionData.Camp), (monster.SessionData.ConfigData.TypeId, monster.SessionData.Camp));
             float born = monster.SessionData.Position.z;
             GameRun.Until(() => monster.SessionData.Position.z > born + 1f);
+            Assert.Equal("3", Text(Hud + "/Cost/Pop/Value"));
+            CampType camp = race.SessionData.Camp;
+            GameRun.Until(() => Singleton<BattleData>.Instance.MonsterDic.Values.Any(m => m.SessionData.Camp != camp && m.SessionData.Hp < m.SessionData.FullHp), 40f);
             GameRun.Quit();
         }
 
@@ -195,6 +199,23 @@ namespace CellWar.Tests
         }
 
         /// <summary>
+        /// B3: the frames dropped while the battle starts (its lockstep is set up 3 s after the
+        /// first frame) are asked for again from frame 1, played, and the backlog caught up.
+        /// </summary>
+        [Fact]
+        public void TheFramesDroppedAtTheStartAreAskedForAgainAndPlayed()
+        {
+            List<MvcSignalData> asked = new List<MvcSignalData>();
+            StartBattle("b3", asked.Add);
+            GameRun.Until(() => FrameDataManager.Instance.FrameDataCount <= 1 && FrameDataManager.Instance.ProcessSpeed == 1);
+
+            Assert.Equal(1, asked[0].Index);
+            Assert.True(asked[0].Count > 0);
+            Assert.True(FrameDataManager.Instance.PlayFrameIndex > asked[0].Count);
+            GameRun.Quit();
+        }
+
+        /// <summary>
         /// The lockstep plays turns in order from 1, waits for a missing one and asks the server
         /// for it, drops played and repeated turns, and catches up faster as the backlog grows.
         /// </summary>
@@ -231,10 +252,14 @@ namespace CellWar.Tests
         /// Boots as user, starts a 1v1 match as the match screen's 1V1 button does (the request,
         /// and the wait screen once the server takes it) and waits for the battle's HUD.
         /// </summary>
-        private static void StartBattle(string user)
+        private static void StartBattle(string user, Action<MvcSignalData> askForFrames = null)
         {
             GameRun.Boot(user);
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            if (askForFrames != null)
+            {
+                Singleton<PlayerSignal>.Instance.GetFrameData.AddListener(askForFrames);
+            }
             Singleton<PlayerSignal>.Instance.ApplyMatchCallBack.AddListener(() => Singleton<ContextManager>.Instance.OpenNoCanvasUI<PrewarMatchEntry>(string.Empty, UISortType.BottomUI));
             Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
             GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 10 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);

@@ -34,7 +34,8 @@ namespace CellWar.Tests
 
         /// <summary>
         /// J13: a race card dropped on the enemy's half builds on the own half once the server
-        /// echoes it, and spends its energy; with too little energy the tip shows and nothing is sent.
+        /// echoes it, spends its energy and raises the race's cost; with too little energy the tip
+        /// shows and nothing is sent.
         /// </summary>
         [Fact]
         public void ARaceCardDroppedOnTheMapBuildsOnTheOwnHalfAndSpendsEnergy()
@@ -49,6 +50,7 @@ namespace CellWar.Tests
             Assert.Equal(self.Camp, race.SessionData.Camp);
             Assert.True(race.SessionData.Position.z <= Singleton<MapData>.Instance.Grid.Nodes[0, 7].Position.z);
             GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "26");
+            Assert.Equal("6", Text(Hud + "/Races/Race_1/Card/CostImage/Value"));
 
             // 4 + 6 + 8 + 10 of the 30 leave too little for a fifth.
             for (int built = 2; built <= 4; built++)

@@ -1,8 +1,8 @@
 // The start: plays Unity's part and no more. It sets the engine stand-in's paths, makes the boot
 // scene (EventSystem and AppSetting), gives each scene the game loads the starter the scene would
 // hold, runs the player loop in real time and reads typed commands from standard input:
-//   click|press|release PATH, drag PATH DX DY, dragto PATH X Y, type PATH TEXT, touch X Y, touchdrag X1 Y1 X2 Y2,
-//   key NAME, wait SECONDS, pause SECONDS, show [PATH], quit
+//   click|press|release PATH, drag PATH DX DY, dragto PATH X Y, type PATH TEXT, touch X Y,
+//   touchdrag X1 Y1 X2 Y2, key NAME, wait SECONDS, pause SECONDS, show [PATH], quit
 // Options: --data DIR (persistentDataPath), --seconds N (stop N seconds after the input ends).
 using System;
 using System.Collections.Concurrent;

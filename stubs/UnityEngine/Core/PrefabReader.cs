@@ -8,7 +8,8 @@
 // A field (or property) value is a number, bool, string, enum name, an array for a vector, color
 // or quaternion, an array for an array or list, or, for a reference to an object, the path of an
 // object inside the prefab ("" is the root, "a/b" a descendant), taking the component of the
-// field's type there; for an asset (not a component) the string names a blank asset of that type. The objects are lenient (see GameObject.cs).
+// field's type there; for an asset (not a component) the string names a blank asset of that
+// type. The objects are lenient (see GameObject.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;

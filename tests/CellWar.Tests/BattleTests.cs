@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelriLix;
@@ -33,7 +34,8 @@ namespace CellWar.Tests
 
         /// <summary>
         /// J13: a race card dropped on the enemy's half builds on the own half once the server
-        /// echoes it, and spends its energy; with too little energy the tip shows and nothing is sent.
+        /// echoes it, spends its energy and raises the race's cost; with too little energy the tip
+        /// shows and nothing is sent.
         /// </summary>
         [Fact]
         public void ARaceCardDroppedOnTheMapBuildsOnTheOwnHalfAndSpendsEnergy()
@@ -48,6 +50,7 @@ namespace CellWar.Tests
             Assert.Equal(self.Camp, race.SessionData.Camp);
             Assert.True(race.SessionData.Position.z <= Singleton<MapData>.Instance.Grid.Nodes[0, 7].Position.z);
             GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "26");
+            Assert.Equal("6", Text(Hud + "/Races/Race_1/Card/CostImage/Value"));
 
             // 4 + 6 + 8 + 10 of the 30 leave too little for a fifth.
             for (int built = 2; built <= 4; built++)
@@ -66,7 +69,8 @@ namespace CellWar.Tests
 
         /// <summary>
         /// J14: a tap on an own building and one of its monster cards picks the monster; at the
-        /// round end the building produces it and it walks off toward the enemy.
+        /// round end the building produces three of them (the population shows them), and they walk
+        /// to the enemy and fight its towers.
         /// </summary>
         [Fact]
         public void ABuildingProducesThePickedMonsterAtTheRoundEndAndItWalks()
@@ -78,7 +82,7 @@ namespace CellWar.Tests
             RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
             GeneratorMonsterComponent generator = race.GetElement<GeneratorMonsterComponent>();
             GameRun.Until(() => generator.IsDeployEnd);
-            Tap(race.transform.position);
+            Touch(race.transform.position, race.transform.position);
             PointerInput.Click(GameRun.Find(Hud + "/Monsters/Monster_1"));
             Assert.Equal(20101, generator.CurSelectMonsterId);
             int towers = Singleton<BattleData>.Instance.MonsterDic.Count;
@@ -87,13 +91,92 @@ namespace CellWar.Tests
             Assert.Equal((20101, race.SessionData.Camp), (monster.SessionData.ConfigData.TypeId, monster.SessionData.Camp));
             float born = monster.SessionData.Position.z;
             GameRun.Until(() => monster.SessionData.Position.z > born + 1f);
+            Assert.Equal("3", Text(Hud + "/Cost/Pop/Value"));
+            CampType camp = race.SessionData.Camp;
+            GameRun.Until(() => Singleton<BattleData>.Instance.MonsterDic.Values.Any(m => m.SessionData.Camp != camp && m.SessionData.Hp < m.SessionData.FullHp), 40f);
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// J15: an own building dragged to an empty cell moves there once the server echoes it and
+        /// frees its old cell.
+        /// </summary>
+        [Fact]
+        public void ABuildingDraggedToAnEmptyCellMovesThere()
+        {
+            StartBattle("j15");
+            GameRun.Until(() => GameRun.Find(Hud + "/Races/Race_1") != null);
+            DragCard(Hud + "/Races/Race_1", new Vector3(0f, 0f, -2.5f));
+            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
+            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
+            GameRun.Until(() => race.GetElement<GeneratorMonsterComponent>().IsDeployEnd);
+            Vector3 from = race.SessionData.Position;
+
+            Touch(from, new Vector3(-4.5f, 0f, -3f));
+            GameRun.Until(() => race.SessionData.OriginRacePos.x < -4f);
+
+            Assert.Equal(race.SessionData.OriginRacePos, race.SessionData.Position);
+            Assert.True(Singleton<MapData>.Instance.Grid.IsEmpty(from, 0, 0));
+            Assert.False(Singleton<MapData>.Instance.Grid.IsEmpty(race.SessionData.Position, 0, 0));
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// J17: the formation shop's offers are bought for energy and added once the server
+        /// echoes them; with the three slots full, a bought formation replaces the slot of its kind.
+        /// </summary>
+        [Fact]
+        public void FormationBuffsAreBoughtForEnergyAndReplaceTheirKindWhenTheSlotsAreFull()
+        {
+            StartBattle("j17");
+            string view = "UIRoot/BottomUICanvas/BattleEntry/FormationView/OverLayer";
+            PlayerSessionData self = Singleton<GameData>.Instance.SelfSession;
+            // The bought offer moves to the shop's end: formations 1, 2, 3 for 6, 5 and 3.
+            foreach (string energy in new[] { "24", "19", "16" })
+            {
+                PointerInput.Click(GameRun.Find("UIRoot/BottomUICanvas/BattleEntry/FormationView/OpenBtn"));
+                PointerInput.Click(GameRun.Find(view + "/PurchaseView/BuffLeft/ItemBack"));
+                GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == energy);
+                GameRun.Until(() => GameRun.Find(view + "/GetFormation") == null);
+            }
+            Assert.Equal(new[] { 1, 2, 3 }, self.formationManager.GetFormationData().Select(f => f.formationID));
+
+            PointerInput.Click(GameRun.Find("UIRoot/BottomUICanvas/BattleEntry/FormationView/OpenBtn"));
+            PointerInput.Click(GameRun.Find(view + "/PurchaseView/BuffLeft/ItemBack"));
+            Assert.Null(GameRun.Find(view + "/ChangeFormationBuff/CurBuffSec/ChangeBtn"));
+            PointerInput.Click(GameRun.Find(view + "/ChangeFormationBuff/CurBuffFir/ChangeBtn"));
+            GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "10");
+            Assert.Equal(3, self.formationManager.GetFormationData().Count);
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// J16: a magic card dropped on the enemy's side casts there once the server echoes it:
+        /// the spell hurts the enemy tower under it and mana is spent; without mana the tip shows.
+        /// </summary>
+        [Fact]
+        public void AMagicCardDroppedOnTheEnemySideHitsThereAndSpendsMana()
+        {
+            StartBattle("j16");
+            string card = Hud + "/Magic/BattleMagicCard(Clone)";
+            GameRun.Until(() => GameRun.Find(card) != null);
+            MonsterSession tower = Singleton<BattleData>.Instance.MonsterDic.Values.First(m => m.SessionData.ConfigData.TypeId == 29998 && m.SessionData.Camp != Singleton<GameData>.Instance.SelfSession.Camp);
+            DragCard(card, tower.SessionData.Position);
+            GameRun.Until(() => Text(Hud + "/Cost/PsychicForce/Value") == "6");
+            // The meteor: 3 times the magic tower's attack of 30.
+            GameRun.Until(() => tower.SessionData.Hp < tower.SessionData.FullHp);
+            Assert.Equal(tower.SessionData.FullHp - 90, tower.SessionData.Hp);
+            DragCard(card, tower.SessionData.Position);
+            GameRun.Until(() => Text(Hud + "/Cost/PsychicForce/Value") == "2");
+            DragCard(card, tower.SessionData.Position);
+            Assert.Equal("精神力不足", Text(Hud + "/TipEvent"));
             GameRun.Quit();
         }
 
         /// <summary>
         /// J20: the enemy king tower's death ends the fight; the settlement shows the win and the
         /// score from the server, the rank's score is the new one, and Close goes back to the main
-        /// screen.
+        /// screen, from where the next match starts afresh.
         /// </summary>
         [Fact]
         public void TheEnemyKingTowersDeathWinsAndCloseReturnsToTheMainScreen()
@@ -109,6 +192,28 @@ namespace CellWar.Tests
             Assert.Equal(30, Singleton<GameData>.Instance.MyScore);
             PointerInput.Click(GameRun.Find(settlement + "/CloseBtn"));
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+
+            // A next match starts a fresh battle.
+            Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
+            GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 100 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);
+            Assert.Equal("30", Text(Hud + "/Cost/Energy/Value"));
+            GameRun.Quit();
+        }
+
+        /// <summary>
+        /// B3: the frames dropped while the battle starts (its lockstep is set up 3 s after the
+        /// first frame) are asked for again from frame 1, played, and the backlog caught up.
+        /// </summary>
+        [Fact]
+        public void TheFramesDroppedAtTheStartAreAskedForAgainAndPlayed()
+        {
+            List<MvcSignalData> asked = new List<MvcSignalData>();
+            StartBattle("b3", asked.Add);
+            GameRun.Until(() => FrameDataManager.Instance.FrameDataCount <= 1 && FrameDataManager.Instance.ProcessSpeed == 1);
+
+            Assert.Equal(1, asked[0].Index);
+            Assert.True(asked[0].Count > 0);
+            Assert.True(FrameDataManager.Instance.PlayFrameIndex > asked[0].Count);
             GameRun.Quit();
         }
 
@@ -149,10 +254,14 @@ namespace CellWar.Tests
         /// Boots as user, starts a 1v1 match as the match screen's 1V1 button does (the request,
         /// and the wait screen once the server takes it) and waits for the battle's HUD.
         /// </summary>
-        private static void StartBattle(string user)
+        private static void StartBattle(string user, Action<MvcSignalData> askForFrames = null)
         {
             GameRun.Boot(user);
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            if (askForFrames != null)
+            {
+                Singleton<PlayerSignal>.Instance.GetFrameData.AddListener(askForFrames);
+            }
             Singleton<PlayerSignal>.Instance.ApplyMatchCallBack.AddListener(() => Singleton<ContextManager>.Instance.OpenNoCanvasUI<PrewarMatchEntry>(string.Empty, UISortType.BottomUI));
             Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
             GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 10 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);
@@ -163,32 +272,19 @@ namespace CellWar.Tests
             return GameRun.Find(path).GetComponent<Text>().text;
         }
 
-        /// <summary>A finger taps the map at a point.</summary>
-        private static void Tap(Vector3 world)
+        /// <summary>A finger touches the map at one point and slides to another (the host's touchdrag).</summary>
+        private static void Touch(Vector3 world, Vector3 to)
         {
             Vector2 at = Camera.main.WorldToScreenPoint(world);
-            Input.FeedMouse(at);
-            Input.FeedTouch(0, TouchPhase.Began, at);
-            PlayerLoop.Frame(1f / 30f);
-            Input.FeedTouch(0, TouchPhase.Ended, at);
-            PlayerLoop.Frame(1f / 30f);
+            Vector2 end = Camera.main.WorldToScreenPoint(to);
+            CellWar.Host.Program.Run(FormattableString.Invariant($"touchdrag {at.x} {at.y} {end.x} {end.y}"));
         }
 
-        /// <summary>A finger presses a card, drags it to a point of the map and lets go there.</summary>
+        /// <summary>A finger presses a card, drags it to a point of the map and lets go there (the host's dragto).</summary>
         private static void DragCard(string card, Vector3 world)
         {
-            GameObject go = GameRun.Find(card);
             Vector2 at = Camera.main.WorldToScreenPoint(world);
-            Input.FeedTouch(0, TouchPhase.Began, at);
-            Input.FeedMouse(at);
-            PointerInput.Press(go);
-            PlayerLoop.Frame(1f / 30f);
-            Input.FeedTouch(0, TouchPhase.Moved, at);
-            PointerInput.Drag(go, new Vector2(0f, 100f));
-            PlayerLoop.Frame(1f / 30f);
-            Input.FeedTouch(0, TouchPhase.Ended, at);
-            PointerInput.Release(go);
-            PlayerLoop.Frame(1f / 30f);
+            CellWar.Host.Program.Run(FormattableString.Invariant($"dragto {card} {at.x} {at.y}"));
         }
     }
 }

@@ -189,7 +189,8 @@ namespace CellWar.Tests
 
             Assert.Null(GameRun.Find(settlement + "/ResultInfo/ResultLose"));
             Assert.Equal("<color=#f8c102>+30</color>", Text(settlement + "/ResultInfo/ScoreImage/ResultScore"));
-            Assert.Equal(30, Singleton<GameData>.Instance.MyScore);
+            // The rank update (5102) follows the settlement (4002), maybe in a later read.
+            GameRun.Until(() => Singleton<GameData>.Instance.MyScore == 30);
             PointerInput.Click(GameRun.Find(settlement + "/CloseBtn"));
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
 

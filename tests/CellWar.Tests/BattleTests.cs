@@ -174,6 +174,62 @@ namespace CellWar.Tests
         }
 
         /// <summary>
+        /// J18: with the fifth starting deck, a race 2 building produces the atomic bomb at the
+        /// round end; its level-up button builds it in two paid stages under a countdown, and its
+        /// fire button launches it at the enemy's back, where it hurts the king tower.
+        /// </summary>
+        [Fact]
+        public void TheAtomicBombBuildsFromItsButtonInTwoStagesAndFires()
+        {
+            const string ready = "UIRoot/BottomUICanvas/PrewarReadyEntry/PrewarReadyView/";
+            GameRun.Boot("j18");
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null && EventSystem.current.isActiveAndEnabled);
+            Singleton<ContextManager>.Instance.OpenNoCanvasUI<PrewarReadyEntry>();
+            Singleton<ContextManager>.Instance.Close<MainEntry>(true);
+            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/PrewarReadyEntry") != null);
+            foreach (string command in new[] { "wait 0.2", "click " + ready + "LeftMiddle/PageButtons/Page5", "wait 0.5", "click " + ready + "Bottom/OneByOneBtn" })
+            {
+                CellWar.Host.Program.Run(command);
+            }
+            GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 10 && GameRun.Find(Hud + "/Races/Race_2") != null, 40f);
+
+            DragCard(Hud + "/Races/Race_2", new Vector3(0f, 0f, -2.5f));
+            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
+            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
+            GameRun.Until(() => race.GetElement<GeneratorMonsterComponent>().IsDeployEnd);
+            Touch(race.transform.position, race.transform.position);
+            PointerInput.Click(GameRun.Find(Hud + "/Monsters/Monster_3"));
+            GameRun.Until(() => Singleton<BattleData>.Instance.MonsterDic.Values.OfType<YuanZiDanSession>().Any(), 70f);
+            YuanZiDanSession bomb = Singleton<BattleData>.Instance.MonsterDic.Values.OfType<YuanZiDanSession>().Single();
+            string ui = "UIRoot/MiddleUICanvas/MonsterHighPriorityUIRoot/AtomicBombUI/";
+            Func<string> timer = () => bomb.GetComponentInChildren<TextMesh>().text;
+
+            // Each stage: the button (its cost on it) sends action 6; the echo spends the energy
+            // and the countdown runs down over the bomb until its stage is built.
+            int energy = int.Parse(Text(Hud + "/Cost/Energy/Value"));
+            foreach ((string cost, string seconds, SessionStateType built) in new[] { ("4", "03", SessionStateType.AtomicBombFirstIdle), ("6", "05", SessionStateType.AtomicBombSecondIdle) })
+            {
+                GameRun.Until(() => GameRun.Find(ui + "Evolvo") != null);
+                Assert.Equal((cost, seconds), (Text(ui + "Evolvo/CostText"), timer()));
+                PointerInput.Click(GameRun.Find(ui + "Evolvo"));
+                energy -= int.Parse(cost);
+                GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == energy.ToString());
+                GameRun.Until(() => timer() == "01");
+                GameRun.Until(() => bomb.SessionData.SessionState == built);
+            }
+
+            // Built: the fire button replaces the level-up one; action 7 launches it at the enemy
+            // king tower's side (5 times its attack of 100), and the spent bomb is removed.
+            MonsterSession king = Singleton<BattleData>.Instance.MonsterDic.Values.Single(m => m.SessionData.ConfigData.TypeId == 29999 && m.SessionData.Camp != bomb.SessionData.Camp);
+            Assert.Null(GameRun.Find(ui + "Evolvo"));
+            PointerInput.Click(GameRun.Find(ui + "Go"));
+            GameRun.Until(() => king.SessionData.Hp < king.SessionData.FullHp);
+            Assert.Equal(king.SessionData.FullHp - 500, king.SessionData.Hp);
+            GameRun.Until(() => !Singleton<BattleData>.Instance.MonsterDic.ContainsValue(bomb));
+            GameRun.Quit();
+        }
+
+        /// <summary>
         /// J20: the enemy king tower's death ends the fight; the settlement shows the win and the
         /// score from the server, the rank's score is the new one, and Close goes back to the main
         /// screen, from where the next match starts afresh.

@@ -183,7 +183,7 @@ namespace CellWar.Tests
         {
             const string ready = "UIRoot/BottomUICanvas/PrewarReadyEntry/PrewarReadyView/";
             GameRun.Boot("j18");
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null && EventSystem.current.isActiveAndEnabled);
+            GameRun.AtMainScreen();
             Singleton<ContextManager>.Instance.OpenNoCanvasUI<PrewarReadyEntry>();
             Singleton<ContextManager>.Instance.Close<MainEntry>(true);
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/PrewarReadyEntry") != null);
@@ -248,7 +248,7 @@ namespace CellWar.Tests
             // The rank update (5102) follows the settlement (4002), maybe in a later read.
             GameRun.Until(() => Singleton<GameData>.Instance.MyScore == 30);
             PointerInput.Click(GameRun.Find(settlement + "/CloseBtn"));
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
 
             // A next match starts a fresh battle.
             Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
@@ -314,7 +314,7 @@ namespace CellWar.Tests
         private static void StartBattle(string user, Action<MvcSignalData> askForFrames = null)
         {
             GameRun.Boot(user);
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
             if (askForFrames != null)
             {
                 Singleton<PlayerSignal>.Instance.GetFrameData.AddListener(askForFrames);

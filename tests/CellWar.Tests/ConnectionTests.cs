@@ -21,7 +21,7 @@ namespace CellWar.Tests
     /// </summary>
     public class ConnectionTests
     {
-        private const string Main = "UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName";
+        private const string Main = GameRun.PlayerName;
         private const string Reconnect = "UIRoot/TopUICanvas/TipEntry/TipView/Reconnect/";
 
         private static TcpProxy Tcp { get { return Singleton<NetManager>.Instance.Tcp; } }

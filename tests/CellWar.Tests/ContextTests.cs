@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using BelriLix;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -20,13 +19,11 @@ namespace CellWar.Tests
         [Fact]
         public void LoadingScreenOpensUnderItsCanvasAndItsEndCommandRunsOnClose()
         {
-            PlayerLoop.Reset();
-            Singleton<ContextManager>.Despose();
-            Singleton<VersionManager>.Despose();
+            GameRun.Quit();
             string root = Path.Combine(Path.GetTempPath(), "cellwar-context-" + Guid.NewGuid().ToString("N"));
             string zips = Path.Combine(root, "Assets", "StreamingAssets", "AssetBundleZip", "Standalone");
             Directory.CreateDirectory(zips);
-            File.Copy(Path.Combine(Repo(), "src", "Game", "Assets", "StreamingAssets", "AssetBundleZip", "Standalone", "loadassets.zip"),
+            File.Copy(Path.Combine(GameRun.Repo(), "src", "Game", "Assets", "StreamingAssets", "AssetBundleZip", "Standalone", "loadassets.zip"),
                 Path.Combine(zips, "loadassets.zip"));
             Application.SetPaths(Path.Combine(root, "Assets"), Path.Combine(root, "persistent"), null);
             Screen.SetResolution(1280, 720, false);
@@ -61,14 +58,6 @@ namespace CellWar.Tests
             Assert.Null(canvas.Find("LoadAssetsEntry"));
             Assert.True(held == null);
             Directory.Delete(root, true);
-        }
-
-        /// <summary>
-        /// The repository, two folders above this file's folder.
-        /// </summary>
-        private static string Repo([CallerFilePath] string file = "")
-        {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
         }
     }
 }

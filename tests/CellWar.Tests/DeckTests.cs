@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using BelriLix;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using FightMatchType = NetBusinessManager.FightMatchType;
@@ -211,7 +210,7 @@ namespace CellWar.Tests
         private static string OpenFromMain<T>(string user) where T : ContextRoot
         {
             string data = GameRun.Boot(user);
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null && EventSystem.current.isActiveAndEnabled);
+            GameRun.AtMainScreen();
             Singleton<ContextManager>.Instance.OpenNoCanvasUI<T>();
             Singleton<ContextManager>.Instance.Close<MainEntry>(true);
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/" + typeof(T).Name) != null);

@@ -3,6 +3,8 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace CellWar.Tests
 {
@@ -12,6 +14,9 @@ namespace CellWar.Tests
     /// </summary>
     public static class GameRun
     {
+        /// <summary>The main screen's player name.</summary>
+        public const string PlayerName = "UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName";
+
         private static bool s_server;
         private static bool s_booted;
 
@@ -78,6 +83,15 @@ namespace CellWar.Tests
                 PlayerLoop.Frame(1f / 30f);
                 Thread.Sleep(5);
             }
+        }
+
+        /// <summary>
+        /// Runs frames until the main screen shows the player's name and the scene transition
+        /// has given input back.
+        /// </summary>
+        public static void AtMainScreen()
+        {
+            Until(() => Find(PlayerName)?.GetComponent<Text>().text.Length > 0 && EventSystem.current.isActiveAndEnabled);
         }
 
         /// <summary>The active object at that hierarchy path, or null.</summary>

@@ -14,9 +14,9 @@ namespace CellWar.Tests
         public void FromTheStartTheMainScreenShowsThePlayersName()
         {
             GameRun.Boot("ada");
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
 
-            Assert.Equal("ada", GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName").GetComponent<Text>().text);
+            Assert.Equal("ada", GameRun.Find(GameRun.PlayerName).GetComponent<Text>().text);
             GameRun.Quit();
         }
 
@@ -27,13 +27,13 @@ namespace CellWar.Tests
         public void AStartLogsInWithTheSavedAccount()
         {
             string data = GameRun.Boot("eve");
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
             PlayerPrefs.SetString("CellWar_Account", "eve");
             PlayerPrefs.Save();
             GameRun.Boot("zed", data);
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
 
-            Assert.Equal("eve", GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName").GetComponent<Text>().text);
+            Assert.Equal("eve", GameRun.Find(GameRun.PlayerName).GetComponent<Text>().text);
             GameRun.Quit();
         }
 
@@ -50,7 +50,7 @@ namespace CellWar.Tests
                 GameRun.Until(() => GameRun.Find("UIRoot/TopUICanvas/TipEntry/TipView/Reconnect/NetFaultTip") != null);
                 Assert.NotNull(GameRun.Find("UIRoot/BottomUICanvas/LoginEntry"));
             }
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
             GameRun.Quit();
         }
 
@@ -59,7 +59,7 @@ namespace CellWar.Tests
         public void AServerPromptShowsItsTip()
         {
             GameRun.Boot("pam");
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
             lock (GameServer.Program.Gate)
             {
                 GameServer.GameService.Open("pam").Connection.Send((int)ProtoVO.Game.COMMON_PROMPT, new ProtoVO.S2CPrompt { promptId = 601, protocolCode = 3001 });
@@ -78,14 +78,14 @@ namespace CellWar.Tests
         public void LocalDataIsSavedAndReadBackAtTheNextStart()
         {
             string data = GameRun.Boot("lou");
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
             Assert.EndsWith("Favorite:20101", System.IO.File.ReadAllText(System.IO.Path.Combine(data, "GameLocalData")));
             MusicManager.Instance.SetMusicVolume(0.25f);
             GameData.Instance.DisplayModelId = 20102;
             BelriLix.Singleton<BelriLix.LocalDataManager>.Instance.SaveData();
 
             GameRun.Boot("lou", data);
-            GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/MainEntry/MainView/TopLeft/PlayerName") != null);
+            GameRun.AtMainScreen();
             Assert.Equal(0.25f, MusicManager.Instance.MusicVolume);
             Assert.Equal(20102, GameData.Instance.DisplayModelId);
             GameRun.Quit();

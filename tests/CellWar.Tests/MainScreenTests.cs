@@ -1,7 +1,6 @@
 using BelriLix;
 using CellWar.Host;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -20,7 +19,7 @@ namespace CellWar.Tests
         public void CardsFlyTheCameraAndMatchOpensTheDeckChoice()
         {
             string data = GameRun.Boot("mia");
-            AtMainScreen();
+            GameRun.AtMainScreen();
             Transform camera = Camera.main.transform;
             Assert.True(GameRun.Find("MainViewSpace/Function/Match/match").activeSelf);
 
@@ -42,7 +41,7 @@ namespace CellWar.Tests
             Assert.Null(GameRun.Find("UIRoot/BottomUICanvas/MainEntry"));
 
             GameRun.Boot("mia", data);
-            AtMainScreen();
+            GameRun.AtMainScreen();
             Transform cards = GameRun.Find("MainViewSpace/Function").transform;
             Assert.False(cards.Find("Match/match").gameObject.activeSelf);
             Assert.True(cards.Find("CardGroup/cards").gameObject.activeSelf);
@@ -57,7 +56,7 @@ namespace CellWar.Tests
         public void RenameRefusesBadNamesAndShowsTheNewOne()
         {
             GameRun.Boot("ren");
-            AtMainScreen();
+            GameRun.AtMainScreen();
             Program.Run("click " + MainView + "/TopLeft/ReNameBtn");
             string view = "UIRoot/BottomUICanvas/ReNameEntry/ReNameView";
             GameRun.Until(() => GameRun.Find(view + "/OkBtn") != null);
@@ -78,7 +77,7 @@ namespace CellWar.Tests
 
             Program.Run("type " + view + "/InputField 一二三四五六");
             Program.Run("click " + view + "/OkBtn");
-            GameRun.Until(() => GameRun.Find(MainView + "/TopLeft/PlayerName").GetComponent<Text>().text == "一二三四五六");
+            GameRun.Until(() => GameRun.Find(GameRun.PlayerName).GetComponent<Text>().text == "一二三四五六");
             Assert.Null(GameRun.Find("UIRoot/BottomUICanvas/ReNameEntry"));
             GameRun.Quit();
         }
@@ -91,7 +90,7 @@ namespace CellWar.Tests
         public void RankingListsTheServersRowsAndReturnCloses()
         {
             GameRun.Boot("rita");
-            AtMainScreen();
+            GameRun.AtMainScreen();
             Program.Run("click " + MainView + "/Buttons/RankingBtn");
             string view = "UIRoot/BottomUICanvas/RankingEntry/RankingView";
             GameRun.Until(() => GameRun.Find(view + "/Scroll View/Viewport/Content/RankItem_1") != null);
@@ -114,16 +113,6 @@ namespace CellWar.Tests
             Program.Run("click " + view + "/ReturnBtn");
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/RankingEntry") == null);
             GameRun.Quit();
-        }
-
-        /// <summary>
-        /// Runs frames until the main screen shows the player's name and the scene transition
-        /// has given input back.
-        /// </summary>
-        private static void AtMainScreen()
-        {
-            GameRun.Until(() => GameRun.Find(MainView + "/TopLeft/PlayerName")?.GetComponent<Text>().text.Length > 0
-                && EventSystem.current.enabled);
         }
 
         /// <summary>A touch at the screen point of a world object, as the host's touch command.</summary>

@@ -21,14 +21,14 @@ namespace CellWar.Tests
         public void TheBattleRunsOnTheServersFramesAndTheHudShowsIt()
         {
             StartBattle("j19");
-            GameRun.Until(() => Text(Hud + "/Time/Text") != string.Empty);
+            GameRun.Until(() => GameRun.Text(Hud + "/Time/Text") != string.Empty);
             int played = FrameDataManager.Instance.PlayFrameIndex;
-            string time = Text(Hud + "/Time/Text");
+            string time = GameRun.Text(Hud + "/Time/Text");
             GameRun.Until(() => FrameDataManager.Instance.PlayFrameIndex > played + 50);
 
             // 50 turns of 2 logic frames of 0.033 s: 3.3 s of game time.
-            Assert.InRange(int.Parse(time) - int.Parse(Text(Hud + "/Time/Text")), 3, 4);
-            Assert.Equal(new[] { "30", "10", "3", "0" }, new[] { "Energy", "PsychicForce", "MoveTime", "Pop" }.Select(v => Text(Hud + "/Cost/" + v + "/Value")));
+            Assert.InRange(int.Parse(time) - int.Parse(GameRun.Text(Hud + "/Time/Text")), 3, 4);
+            Assert.Equal(new[] { "30", "10", "3", "0" }, new[] { "Energy", "PsychicForce", "MoveTime", "Pop" }.Select(v => GameRun.Text(Hud + "/Cost/" + v + "/Value")));
             GameRun.Quit();
         }
 
@@ -49,8 +49,8 @@ namespace CellWar.Tests
             RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
             Assert.Equal(self.Camp, race.SessionData.Camp);
             Assert.True(race.SessionData.Position.z <= Singleton<MapData>.Instance.Grid.Nodes[0, 7].Position.z);
-            GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "26");
-            Assert.Equal("6", Text(Hud + "/Races/Race_1/Card/CostImage/Value"));
+            GameRun.Until(() => GameRun.Text(Hud + "/Cost/Energy/Value") == "26");
+            Assert.Equal("6", GameRun.Text(Hud + "/Races/Race_1/Card/CostImage/Value"));
 
             // 4 + 6 + 8 + 10 of the 30 leave too little for a fifth.
             for (int built = 2; built <= 4; built++)
@@ -58,9 +58,9 @@ namespace CellWar.Tests
                 DragCard(Hud + "/Races/Race_1", new Vector3(-5f + 1.5f * built, 0f, -2.5f));
                 GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == built);
             }
-            GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "2");
+            GameRun.Until(() => GameRun.Text(Hud + "/Cost/Energy/Value") == "2");
             DragCard(Hud + "/Races/Race_1", new Vector3(3f, 0f, -2.5f));
-            Assert.Equal("能量不足", Text(Hud + "/TipEvent"));
+            Assert.Equal("能量不足", GameRun.Text(Hud + "/TipEvent"));
             int frame = Singleton<BattleData>.Instance.FrameCount;
             GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > frame + 30);
             Assert.Equal(4, Singleton<BattleData>.Instance.RaceDic.Count);
@@ -91,7 +91,7 @@ namespace CellWar.Tests
             Assert.Equal((20101, race.SessionData.Camp), (monster.SessionData.ConfigData.TypeId, monster.SessionData.Camp));
             float born = monster.SessionData.Position.z;
             GameRun.Until(() => monster.SessionData.Position.z > born + 1f);
-            Assert.Equal("3", Text(Hud + "/Cost/Pop/Value"));
+            Assert.Equal("3", GameRun.Text(Hud + "/Cost/Pop/Value"));
             CampType camp = race.SessionData.Camp;
             GameRun.Until(() => Singleton<BattleData>.Instance.MonsterDic.Values.Any(m => m.SessionData.Camp != camp && m.SessionData.Hp < m.SessionData.FullHp), 40f);
             GameRun.Quit();
@@ -136,7 +136,7 @@ namespace CellWar.Tests
             {
                 PointerInput.Click(GameRun.Find("UIRoot/BottomUICanvas/BattleEntry/FormationView/OpenBtn"));
                 PointerInput.Click(GameRun.Find(view + "/PurchaseView/BuffLeft/ItemBack"));
-                GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == energy);
+                GameRun.Until(() => GameRun.Text(Hud + "/Cost/Energy/Value") == energy);
                 GameRun.Until(() => GameRun.Find(view + "/GetFormation") == null);
             }
             Assert.Equal(new[] { 1, 2, 3 }, self.formationManager.GetFormationData().Select(f => f.formationID));
@@ -145,7 +145,7 @@ namespace CellWar.Tests
             PointerInput.Click(GameRun.Find(view + "/PurchaseView/BuffLeft/ItemBack"));
             Assert.Null(GameRun.Find(view + "/ChangeFormationBuff/CurBuffSec/ChangeBtn"));
             PointerInput.Click(GameRun.Find(view + "/ChangeFormationBuff/CurBuffFir/ChangeBtn"));
-            GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == "10");
+            GameRun.Until(() => GameRun.Text(Hud + "/Cost/Energy/Value") == "10");
             Assert.Equal(3, self.formationManager.GetFormationData().Count);
             GameRun.Quit();
         }
@@ -162,14 +162,14 @@ namespace CellWar.Tests
             GameRun.Until(() => GameRun.Find(card) != null);
             MonsterSession tower = Singleton<BattleData>.Instance.MonsterDic.Values.First(m => m.SessionData.ConfigData.TypeId == 29998 && m.SessionData.Camp != Singleton<GameData>.Instance.SelfSession.Camp);
             DragCard(card, tower.SessionData.Position);
-            GameRun.Until(() => Text(Hud + "/Cost/PsychicForce/Value") == "6");
+            GameRun.Until(() => GameRun.Text(Hud + "/Cost/PsychicForce/Value") == "6");
             // The meteor: 3 times the magic tower's attack of 30.
             GameRun.Until(() => tower.SessionData.Hp < tower.SessionData.FullHp);
             Assert.Equal(tower.SessionData.FullHp - 90, tower.SessionData.Hp);
             DragCard(card, tower.SessionData.Position);
-            GameRun.Until(() => Text(Hud + "/Cost/PsychicForce/Value") == "2");
+            GameRun.Until(() => GameRun.Text(Hud + "/Cost/PsychicForce/Value") == "2");
             DragCard(card, tower.SessionData.Position);
-            Assert.Equal("精神力不足", Text(Hud + "/TipEvent"));
+            Assert.Equal("精神力不足", GameRun.Text(Hud + "/TipEvent"));
             GameRun.Quit();
         }
 
@@ -206,14 +206,14 @@ namespace CellWar.Tests
 
             // Each stage: the button (its cost on it) sends action 6; the echo spends the energy
             // and the countdown runs down over the bomb until its stage is built.
-            int energy = int.Parse(Text(Hud + "/Cost/Energy/Value"));
+            int energy = int.Parse(GameRun.Text(Hud + "/Cost/Energy/Value"));
             foreach ((string cost, string seconds, SessionStateType built) in new[] { ("4", "03", SessionStateType.AtomicBombFirstIdle), ("6", "05", SessionStateType.AtomicBombSecondIdle) })
             {
                 GameRun.Until(() => GameRun.Find(ui + "Evolvo") != null);
-                Assert.Equal((cost, seconds), (Text(ui + "Evolvo/CostText"), timer()));
+                Assert.Equal((cost, seconds), (GameRun.Text(ui + "Evolvo/CostText"), timer()));
                 PointerInput.Click(GameRun.Find(ui + "Evolvo"));
                 energy -= int.Parse(cost);
-                GameRun.Until(() => Text(Hud + "/Cost/Energy/Value") == energy.ToString());
+                GameRun.Until(() => GameRun.Text(Hud + "/Cost/Energy/Value") == energy.ToString());
                 GameRun.Until(() => timer() == "01");
                 GameRun.Until(() => bomb.SessionData.SessionState == built);
             }
@@ -244,7 +244,7 @@ namespace CellWar.Tests
             GameRun.Until(() => GameRun.Find(settlement + "/ResultInfo/ResultWin") != null);
 
             Assert.Null(GameRun.Find(settlement + "/ResultInfo/ResultLose"));
-            Assert.Equal("<color=#f8c102>+30</color>", Text(settlement + "/ResultInfo/ScoreImage/ResultScore"));
+            Assert.Equal("<color=#f8c102>+30</color>", GameRun.Text(settlement + "/ResultInfo/ScoreImage/ResultScore"));
             // The rank update (5102) follows the settlement (4002), maybe in a later read.
             GameRun.Until(() => Singleton<GameData>.Instance.MyScore == 30);
             PointerInput.Click(GameRun.Find(settlement + "/CloseBtn"));
@@ -253,7 +253,7 @@ namespace CellWar.Tests
             // A next match starts a fresh battle.
             Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
             GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 100 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);
-            Assert.Equal("30", Text(Hud + "/Cost/Energy/Value"));
+            Assert.Equal("30", GameRun.Text(Hud + "/Cost/Energy/Value"));
             GameRun.Quit();
         }
 
@@ -322,11 +322,6 @@ namespace CellWar.Tests
             Singleton<PlayerSignal>.Instance.ApplyMatchCallBack.AddListener(() => Singleton<ContextManager>.Instance.OpenNoCanvasUI<PrewarMatchEntry>(string.Empty, UISortType.BottomUI));
             Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
             GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 10 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);
-        }
-
-        private static string Text(string path)
-        {
-            return GameRun.Find(path).GetComponent<Text>().text;
         }
 
         /// <summary>A finger touches the map at one point and slides to another (the host's touchdrag).</summary>

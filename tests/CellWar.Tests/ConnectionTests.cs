@@ -90,7 +90,7 @@ namespace CellWar.Tests
                 second.BeginOutputReadLine();
                 try
                 {
-                    GameRun.Until(() => GameRun.Find(Reconnect + "NetError/Context")?.GetComponent<Text>().text == tip, 60);
+                    GameRun.Until(() => GameRun.Text(Reconnect + "NetError/Context") == tip, 60);
                 }
                 finally
                 {
@@ -173,7 +173,7 @@ namespace CellWar.Tests
             net.Connect(NetSocketType.Tcp, "127.0.0.1", 18081, true);
             net.Send(Game.AUTH_LOGIN_CHECK, false, new C2SLogin { account = "fay" });
             net.Send(Game.MATCH_START, false, new C2SStartMatch());
-            Frames(() => game != null);
+            GameRun.UntilNet(() => game != null);
 
             UdpClient[] link = Link(game.fightServerPort, d =>
             {
@@ -183,32 +183,19 @@ namespace CellWar.Tests
             net.Udp.SetReconnectedKey(id, game.playerKey);
             net.Connect(NetSocketType.Udp, "127.0.0.1", ((IPEndPoint)link[0].Client.LocalEndPoint).Port, true);
             net.Send(Game.FIGHT_ROOM_ENTRY, false, new C2SEntryFightRoom { playerId = id, playerKey = game.playerKey });
-            Frames(() => ticks == 2);
+            GameRun.UntilNet(() => ticks == 2);
             net.Send(Game.FIGHT_ROOM_PLAYER_ACTION, true, new C2SPlayerAction { playerAction = new PlayerAction { type = 1, playerId = id, raceId = 1 } });
-            Frames(() => seen.Contains(1));
+            GameRun.UntilNet(() => seen.Contains(1));
 
             cut = true;
             net.Send(Game.FIGHT_ROOM_PLAYER_ACTION, true, new C2SPlayerAction { playerAction = new PlayerAction { type = 1, playerId = id, raceId = 2 } });
-            Frames(() => lost > 0);
+            GameRun.UntilNet(() => lost > 0);
             cut = false;
-            Frames(() => reconnects == 1 && seen.Contains(2));
+            GameRun.UntilNet(() => reconnects == 1 && seen.Contains(2));
             net.ShutDown();
             link[0].Dispose();
             link[1].Dispose();
             Singleton<NetManager>.Despose();
-        }
-
-        /// <summary>Runs frames of 0.1 s as the game does (NetManager.Update each frame) until done.</summary>
-        private static void Frames(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.Elapsed.TotalSeconds < 30, "not reached in 30 s");
-                PlayerLoop.Frame(0.1f);
-                Singleton<NetManager>.Instance.Update();
-                Thread.Sleep(10);
-            }
         }
 
         /// <summary>

@@ -53,8 +53,8 @@ namespace CellWar.Tests
             GameRun.Until(() => GameRun.Find(Editor + "SelectCardGroup/CardFrame/Frame/Mask/Conent") != null);
 
             Run("press " + Library + "1");
-            GameRun.Until(() => Text(Editor + "MonsterDetailedInfo/InfoFrame/Content/Name") == "大眼怪");
-            Assert.Equal("300", Text(Editor + "MonsterDetailedInfo/InfoFrame/Content/AttributeValue/Value/Value"));
+            GameRun.Until(() => GameRun.Text(Editor + "MonsterDetailedInfo/InfoFrame/Content/Name") == "大眼怪");
+            Assert.Equal("300", GameRun.Text(Editor + "MonsterDetailedInfo/InfoFrame/Content/AttributeValue/Value/Value"));
             Run("release " + Library + "1", "click " + Editor + "SelectCardGroup/Pages/Page1");
             GameRun.Until(() => GameRun.Find(Editor + "SelectCardGroup/Pages/Page5").transform.localPosition.y < -259f);
             Run("click " + Editor + "SelectCardGroup/Pages/Page2");
@@ -86,10 +86,10 @@ namespace CellWar.Tests
             OpenFromMain<PrewarReadyEntry>("emil");
             Run("click " + Ready + "Bottom/OneByOneBtn");
             GameRun.Until(() => GameRun.Find(Wait + "Top/TimerText") != null);
-            Assert.Equal("相邻的巢穴可以组成阵型，获得阵型加成", Text(Wait + "Bottom/Reminder/ReminderText"));
-            GameRun.Until(() => Text(Wait + "Top/TimerText") == "00:01");
+            Assert.Equal("相邻的巢穴可以组成阵型，获得阵型加成", GameRun.Text(Wait + "Bottom/Reminder/ReminderText"));
+            GameRun.Until(() => GameRun.Text(Wait + "Top/TimerText") == "00:01");
             Run("click " + Wait + "BackGround");
-            Assert.Equal("占领中立资源点可以获得额外的精神力", Text(Wait + "Bottom/Reminder/ReminderText"));
+            Assert.Equal("占领中立资源点可以获得额外的精神力", GameRun.Text(Wait + "Bottom/Reminder/ReminderText"));
 
             Run("click " + Wait + "Bottom/CancelButton");
             GameRun.Until(() => GameRun.Find(Wait) == null);
@@ -115,8 +115,8 @@ namespace CellWar.Tests
             Run("click " + Ready + "Bottom/OneByOneBtn");
             const string vs = "UIRoot/BottomUICanvas/BattleVSEntry/BattleStartView";
             GameRun.Until(() => GameRun.Find(vs) != null);
-            Assert.Equal("finn", Text(vs + "/HomeRoot/Home/HomeName"));
-            Assert.Equal("Bot", Text(vs + "/AwayRoot/Home/HomeName"));
+            Assert.Equal("finn", GameRun.Text(vs + "/HomeRoot/Home/HomeName"));
+            Assert.Equal("Bot", GameRun.Text(vs + "/AwayRoot/Home/HomeName"));
 
             Run("click " + vs);
             GameRun.Until(() => GameRun.Find("UIRoot/BottomUICanvas/BattleEntry") != null);
@@ -134,7 +134,7 @@ namespace CellWar.Tests
             OpenFromMain<PrewarReadyEntry>("gus");
             Singleton<GameData>.Instance.CardGroupList[0].monsterIdList.RemoveAt(0);
             Run("click " + Ready + "Bottom/OneByOneBtn", "wait 0.5");
-            Assert.Equal("卡组需要6张卡牌", Text("UIRoot/TopUICanvas/TipEntry/TipView/TipEvent"));
+            Assert.Equal("卡组需要6张卡牌", GameRun.Text("UIRoot/TopUICanvas/TipEntry/TipView/TipEvent"));
             Assert.Equal(FightMatchType.None, Singleton<NetBusinessManager>.Instance.MatchType);
             Assert.Null(GameRun.Find(Wait));
             GameRun.Quit();
@@ -151,10 +151,10 @@ namespace CellWar.Tests
             GameRun.Until(() => GameRun.Find(Editor + "SelectCardGroup/CardFrame/Frame/Mask/Conent") != null);
             const string use = Editor + "SelectCardGroup/CardFrame/Frame/Mask/UsingBtn";
             Run("click " + Library + "7", "click " + use);
-            Assert.Equal("卡槽已满", Text(Editor + "TipEvent"));
+            Assert.Equal("卡槽已满", GameRun.Text(Editor + "TipEvent"));
             GameRun.Until(() => GameRun.Find(Editor + "TipEvent") == null);
             Run("click " + Deck + "0", "click " + Library + "1", "click " + use);
-            Assert.Equal("该卡已在出战卡组中", Text(Editor + "TipEvent"));
+            Assert.Equal("该卡已在出战卡组中", GameRun.Text(Editor + "TipEvent"));
             Assert.Equal("大眼怪,刀草人,科比,狂战士,陨石", Cards(Editor + "SelectCardGroup/SelectCardFrame/SelectCard"));
             GameRun.Quit();
         }
@@ -224,11 +224,6 @@ namespace CellWar.Tests
             {
                 Host.Program.Run(command);
             }
-        }
-
-        private static string Text(string path)
-        {
-            return GameRun.Find(path)?.GetComponent<Text>().text;
         }
 
         /// <summary>The names on the active cards under that path, in order.</summary>

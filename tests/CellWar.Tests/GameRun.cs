@@ -1,10 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Xunit;
 
 namespace CellWar.Tests
 {
@@ -92,6 +94,28 @@ namespace CellWar.Tests
         public static void AtMainScreen()
         {
             Until(() => Find(PlayerName)?.GetComponent<Text>().text.Length > 0 && EventSystem.current.isActiveAndEnabled);
+        }
+
+        /// <summary>
+        /// Runs frames of 0.1 s as the game does without the host (NetManager.Update after the
+        /// engine frame) until done holds, or fails after 30 s.
+        /// </summary>
+        public static void UntilNet(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < 30, "not reached in 30 s");
+                PlayerLoop.Frame(0.1f);
+                BelriLix.Singleton<Network.NetManager>.Instance.Update();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>The text of the Text at that hierarchy path, or null.</summary>
+        public static string Text(string path)
+        {
+            return Find(path)?.GetComponent<Text>().text;
         }
 
         /// <summary>The active object at that hierarchy path, or null.</summary>

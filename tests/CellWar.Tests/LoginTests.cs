@@ -16,7 +16,7 @@ namespace CellWar.Tests
             GameRun.Boot("ada");
             GameRun.AtMainScreen();
 
-            Assert.Equal("ada", GameRun.Find(GameRun.PlayerName).GetComponent<Text>().text);
+            Assert.Equal("ada", GameRun.Text(GameRun.PlayerName));
             GameRun.Quit();
         }
 
@@ -33,7 +33,7 @@ namespace CellWar.Tests
             GameRun.Boot("zed", data);
             GameRun.AtMainScreen();
 
-            Assert.Equal("eve", GameRun.Find(GameRun.PlayerName).GetComponent<Text>().text);
+            Assert.Equal("eve", GameRun.Text(GameRun.PlayerName));
             GameRun.Quit();
         }
 
@@ -66,7 +66,7 @@ namespace CellWar.Tests
             }
             GameRun.Until(() => GameRun.Find("UIRoot/TopUICanvas/TipEntry/TipView/TipEvent") != null);
 
-            Assert.Equal("匹配失败，请稍后再试", GameRun.Find("UIRoot/TopUICanvas/TipEntry/TipView/TipEvent").GetComponent<Text>().text);
+            Assert.Equal("匹配失败，请稍后再试", GameRun.Text("UIRoot/TopUICanvas/TipEntry/TipView/TipEvent"));
             GameRun.Quit();
         }
 

@@ -28,7 +28,7 @@ namespace CellWar.Tests
             Program.Run("wait 0.2");
             Tap("MainViewSpace/Function/Plot");
             GameRun.Until(() => GameRun.Find(MainView + "/TipEvent") != null);
-            Assert.Equal("尽请期待", GameRun.Find(MainView + "/TipEvent").GetComponent<Text>().text);
+            Assert.Equal("尽请期待", GameRun.Text(MainView + "/TipEvent"));
             Program.Run("touch 640 710");
             GameRun.Until(() => camera.position.z < 0.01f);
             Program.Run("wait 0.2");
@@ -77,7 +77,7 @@ namespace CellWar.Tests
 
             Program.Run("type " + view + "/InputField 一二三四五六");
             Program.Run("click " + view + "/OkBtn");
-            GameRun.Until(() => GameRun.Find(GameRun.PlayerName).GetComponent<Text>().text == "一二三四五六");
+            GameRun.Until(() => GameRun.Text(GameRun.PlayerName) == "一二三四五六");
             Assert.Null(GameRun.Find("UIRoot/BottomUICanvas/ReNameEntry"));
             GameRun.Quit();
         }

@@ -31,20 +31,6 @@ namespace CellWar.Tests
             return ProtoUtil.decode<T>(received);
         }
 
-        /// <summary>
-        /// Runs frames as the game does (NetManager.Update after the engine frame) until done.
-        /// </summary>
-        private static void RunFramesUntil(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < 10)
-            {
-                PlayerLoop.Frame(0.1f);
-                Singleton<NetManager>.Instance.Update();
-                Thread.Sleep(10);
-            }
-        }
-
         [Fact]
         public void MessagesKeepEveryFieldThroughEncodeAndDecode()
         {
@@ -101,7 +87,7 @@ namespace CellWar.Tests
                 net.Connect(NetSocketType.Udp, "127.0.0.1", ((IPEndPoint)server.Client.LocalEndPoint).Port, true);
 
                 // UdpProxy sends its first heartbeat 2 s of game time after Connect.
-                RunFramesUntil(() => server.Available > 0);
+                GameRun.UntilNet(() => server.Available > 0);
                 IPEndPoint client = null;
                 ByteBuf heartbeat = new ByteBuf(server.Receive(ref client));
                 Assert.Equal((int)Game.FIGHT_ROOM_HEARTBEAT, heartbeat.ReadInt());
@@ -112,7 +98,7 @@ namespace CellWar.Tests
                 frame.frameData.playerActions.Add(new PlayerAction { type = 2, raceId = 7, monsterId = 201 });
                 ByteBuf reply = ProtoUtil.encode(Game.FIGHT_ROOM_FRAME_DATA, false, frame);
                 server.Send(reply.GetRaw(), reply.ReadableBytes(), client);
-                RunFramesUntil(() => received != null);
+                GameRun.UntilNet(() => received != null);
                 net.ShutDown();
 
                 Assert.NotNull(received);
@@ -150,7 +136,7 @@ namespace CellWar.Tests
                 Dictionary<string, string> dic = new Dictionary<string, string> { { "account", "a1" }, { "token", "t&k=1" } };
                 string text = null;
                 Singleton<NetManager>.Instance.RequestPost(url + "authentication", "data", dic, t => text = t);
-                RunFramesUntil(() => text != null);
+                GameRun.UntilNet(() => text != null);
 
                 Assert.Equal("{\"result\":0}", text);
                 var fields = System.Web.HttpUtility.ParseQueryString(await served);

@@ -52,9 +52,14 @@ namespace BelriLix
 
             foreach (MapConfigData map in maps.Values)
             {
-                // "x,y,z"
-                string[] xyz = map.GridStartPos.Split(',');
-                map.GridStartPosition = new Vector3(float.Parse(xyz[0]), float.Parse(xyz[1]), float.Parse(xyz[2]));
+                map.GridStartPosition = ParseVector3(map.GridStartPos, Vector3.zero);
+                // A point the row gives takes the place of the code's default.
+                map.HostMainTowerPos = ParseVector3(map.HostMainTowerPoint, map.HostMainTowerPos);
+                map.HostSecondTowerLeftPos = ParseVector3(map.HostSecondTowerLeftPoint, map.HostSecondTowerLeftPos);
+                map.HostSecondTowerRightPos = ParseVector3(map.HostSecondTowerRightPoint, map.HostSecondTowerRightPos);
+                map.HostAreaTargetLeftPos = ParseVector3(map.HostAreaTargetLeftPoint, map.HostAreaTargetLeftPos);
+                map.HostAreaTargetRightPos = ParseVector3(map.HostAreaTargetRightPoint, map.HostAreaTargetRightPos);
+                map.HostAttackDirect = ParseVector3(map.HostAttackDirectPoint, map.HostAttackDirect);
             }
 
             foreach (RaceConfigData race in races.Values)
@@ -194,6 +199,19 @@ namespace BelriLix
                     buffID = buffs[int.Parse(pair[1])].BuffTxtId
                 };
             }
+        }
+
+        /// <summary>
+        /// "x,y,z" as a Vector3, or the fallback where the text is empty.
+        /// </summary>
+        private static Vector3 ParseVector3(string text, Vector3 fallback)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return fallback;
+            }
+            string[] xyz = text.Split(',');
+            return new Vector3(float.Parse(xyz[0]), float.Parse(xyz[1]), float.Parse(xyz[2]));
         }
 
         private static List<int> ParseIntList(string text)

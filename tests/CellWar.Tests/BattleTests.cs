@@ -70,7 +70,7 @@ namespace CellWar.Tests
         /// <summary>
         /// J14: a tap on an own building and one of its monster cards picks the monster; at the
         /// round end the building produces three of them (the population shows them), and they walk
-        /// to the enemy and fight its towers.
+        /// across the middle into the enemy's area and hurt one of its towers.
         /// </summary>
         [Fact]
         public void ABuildingProducesThePickedMonsterAtTheRoundEndAndItWalks()
@@ -92,8 +92,12 @@ namespace CellWar.Tests
             float born = monster.SessionData.Position.z;
             GameRun.Until(() => monster.SessionData.Position.z > born + 1f);
             Assert.Equal("3", GameRun.Text(Hud + "/Cost/Pop/Value"));
+            // Each crosses the middle into the enemy's area (or falls there), and an enemy tower is hurt.
+            List<MonsterSession> produced = Singleton<BattleData>.Instance.MonsterDic.Values.Skip(towers).ToList();
             CampType camp = race.SessionData.Camp;
-            GameRun.Until(() => Singleton<BattleData>.Instance.MonsterDic.Values.Any(m => m.SessionData.Camp != camp && m.SessionData.Hp < m.SessionData.FullHp), 40f);
+            int[] towerIds = { Singleton<BattleData>.Instance.MainTowerMonsterId, Singleton<BattleData>.Instance.SecondTowerMonsterId };
+            GameRun.Until(() => produced.All(m => m.SessionData.CurrentMapArea == MapAreaType.Right || m.SessionData.IsDeath)
+                && Singleton<BattleData>.Instance.MonsterDic.Values.Any(m => m.SessionData.Camp != camp && towerIds.Contains(m.SessionData.ConfigData.TypeId) && m.SessionData.Hp < m.SessionData.FullHp), 40f);
             GameRun.Quit();
         }
 

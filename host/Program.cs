@@ -3,7 +3,7 @@
 // hold, runs the player loop in real time and reads typed commands from standard input:
 //   click|press|release PATH, drag PATH DX DY, dragto PATH X Y, type PATH TEXT, touch X Y,
 //   touchdrag X1 Y1 X2 Y2, key NAME, wait SECONDS, pause SECONDS, show [PATH], quit
-// A PATH ending in #N names the N-th (from 0) active same-named sibling, e.g. a list's cards.
+// A PATH segment NAME#N names the N-th (from 0) active same-named sibling, e.g. a list's cards.
 // Options: --data DIR (persistentDataPath), --seconds N (stop N seconds after the input ends).
 using System;
 using System.Collections.Concurrent;
@@ -183,25 +183,31 @@ namespace CellWar.Host
         }
 
         /// <summary>
-        /// The active object at path; "PATH#N" takes the N-th (from 0) active child of that name
-        /// under PATH's parent, for same-named siblings such as a list's cards.
+        /// The active object at path; a segment "NAME#N" takes the N-th (from 0) active child of
+        /// that name, for same-named siblings such as a list's cards.
         /// </summary>
         private static GameObject Find(string path)
         {
-            int hash = path.LastIndexOf('#');
-            GameObject go = hash < 0 ? GameObject.Find(path) : Nth(path.Substring(0, hash), int.Parse(path.Substring(hash + 1)));
+            string[] segments = path.Split('/');
+            int first = Array.FindIndex(segments, s => s.Contains('#'));
+            GameObject go = first < 0 ? GameObject.Find(path) : first == 0 ? null : GameObject.Find(string.Join("/", segments, 0, first));
+            for (int i = first; first >= 0 && go != null && i < segments.Length; i++)
+            {
+                string[] nameAndIndex = segments[i].Split('#');
+                int n = 0;
+                if (nameAndIndex.Length > 1 && !int.TryParse(nameAndIndex[1], out n)) n = -1;
+                go = Child(go, nameAndIndex[0], n);
+            }
             if (go == null) Console.WriteLine("no active object: " + path);
             return go;
         }
 
-        private static GameObject Nth(string path, int n)
+        private static GameObject Child(GameObject parent, string name, int n)
         {
-            int slash = path.LastIndexOf('/');
-            GameObject parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
-            for (int i = 0; parent != null && i < parent.transform.childCount; i++)
+            for (int i = 0; i < parent.transform.childCount; i++)
             {
                 Transform child = parent.transform.GetChild(i);
-                if (child.name == path.Substring(slash + 1) && child.gameObject.activeInHierarchy && n-- == 0) return child.gameObject;
+                if (child.name == name && child.gameObject.activeInHierarchy && n-- == 0) return child.gameObject;
             }
             return null;
         }
@@ -245,7 +251,10 @@ namespace CellWar.Host
             Frames(FrameSeconds);
         }
 
-        /// <summary>The active hierarchy (under path), with each Text's text and each Image's fill.</summary>
+        /// <summary>
+        /// The active hierarchy (under path), with each Text's text, each Image's fill and the clip
+        /// each playing AudioSource plays.
+        /// </summary>
         public static string Show(string path)
         {
             StringBuilder text = new StringBuilder();
@@ -271,6 +280,10 @@ namespace CellWar.Host
             foreach (Image image in t.GetComponents<Image>())
             {
                 if (image.fillAmount < 1f) text.Append(" fill ").Append(image.fillAmount.ToString("0.00"));
+            }
+            foreach (AudioSource audio in t.GetComponents<AudioSource>())
+            {
+                if (audio.isPlaying) text.Append(" playing ").Append(audio.clip.name);
             }
             text.AppendLine();
             for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, text);

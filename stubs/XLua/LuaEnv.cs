@@ -20,6 +20,8 @@ namespace XLua
         public LuaEnv()
         {
             m_script = new Script();
+            // A script's print goes to the engine's log.
+            m_script.Options.DebugPrint = s => UnityEngine.Debug.Log(s);
             Global = new LuaTable(m_script, m_script.Globals);
         }
 

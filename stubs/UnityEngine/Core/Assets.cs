@@ -186,12 +186,21 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            List<T> list = new List<T>();
+            return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
+        }
+
+        /// <summary>
+        /// Every asset under the folder path that can give the type (MoonSharp's script loader
+        /// asks for the TextAssets this way when it finds the engine).
+        /// </summary>
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            List<Object> list = new List<Object>();
             foreach (string f in AssetFiles.All(Root + "/" + path))
             {
-                if (AssetFiles.Find(new[] { f }, AssetFiles.AssetName(f), typeof(T)) != null)
+                if (AssetFiles.Find(new[] { f }, AssetFiles.AssetName(f), systemTypeInstance) != null)
                 {
-                    list.Add((T)AssetFiles.Load(f, typeof(T)));
+                    list.Add(AssetFiles.Load(f, systemTypeInstance));
                 }
             }
             return list.ToArray();

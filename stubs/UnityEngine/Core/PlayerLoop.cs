@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop.
 //
 // The host calls, on the main thread:
-//   UnityEngine.PlayerLoop.Frame(float deltaTime)   once a frame. In order it: loads a scene asked
+//   UnityEngine.PlayerLoop.Frame(float deltaTime)   once a frame. In order it: destroys what
+//       Destroy was called on between frames (by the host's typed commands); loads a scene asked
 //       for by SceneManager.LoadScene since the last frame; advances Time (deltaTime is scaled by
 //       Time.timeScale); runs Start for behaviours that have not started; Update; coroutines
 //       (null, WaitForSeconds, nested routines, AsyncOperation); the PlayerLoop.Updated hook;
@@ -35,6 +36,8 @@ namespace UnityEngine
         /// <summary>Runs one frame; see the file comment.</summary>
         public static void Frame(float deltaTime)
         {
+            // As in Unity, what was destroyed before a scene load is gone when the scene loads.
+            DestroyDue();
             SceneManager.LoadPending();
             Time.Advance(deltaTime);
 

@@ -75,13 +75,8 @@ namespace CellWar.Tests
         [Fact]
         public void ABuildingProducesThePickedMonsterAtTheRoundEndAndItWalks()
         {
-            StartBattle("j14");
-            GameRun.Until(() => GameRun.Find(Hud + "/Races/Race_1") != null);
-            DragCard(Hud + "/Races/Race_1", new Vector3(0f, 0f, -2.5f));
-            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
-            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
+            RaceSession race = StartBattleWithADeployedRace("j14");
             GeneratorMonsterComponent generator = race.GetElement<GeneratorMonsterComponent>();
-            GameRun.Until(() => generator.IsDeployEnd);
             Touch(race.transform.position, race.transform.position);
             PointerInput.Click(GameRun.Find(Hud + "/Monsters/Monster_1"));
             Assert.Equal(20101, generator.CurSelectMonsterId);
@@ -108,12 +103,7 @@ namespace CellWar.Tests
         [Fact]
         public void ABuildingDraggedToAnEmptyCellMovesThere()
         {
-            StartBattle("j15");
-            GameRun.Until(() => GameRun.Find(Hud + "/Races/Race_1") != null);
-            DragCard(Hud + "/Races/Race_1", new Vector3(0f, 0f, -2.5f));
-            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
-            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
-            GameRun.Until(() => race.GetElement<GeneratorMonsterComponent>().IsDeployEnd);
+            RaceSession race = StartBattleWithADeployedRace("j15");
             Vector3 from = race.SessionData.Position;
 
             Touch(from, new Vector3(-4.5f, 0f, -3f));
@@ -326,6 +316,21 @@ namespace CellWar.Tests
             Singleton<PlayerSignal>.Instance.ApplyMatchCallBack.AddListener(() => Singleton<ContextManager>.Instance.OpenNoCanvasUI<PrewarMatchEntry>(string.Empty, UISortType.BottomUI));
             Singleton<global::NetBusinessManager>.Instance.MatchType = global::NetBusinessManager.FightMatchType.MatchRequest;
             GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > 10 && GameRun.Find(Hud + "/Cost/Energy/Value") != null, 40f);
+        }
+
+        /// <summary>
+        /// Starts a battle as user, drops the first race card on the own half and waits until the
+        /// building it makes has deployed.
+        /// </summary>
+        private static RaceSession StartBattleWithADeployedRace(string user)
+        {
+            StartBattle(user);
+            GameRun.Until(() => GameRun.Find(Hud + "/Races/Race_1") != null);
+            DragCard(Hud + "/Races/Race_1", new Vector3(0f, 0f, -2.5f));
+            GameRun.Until(() => Singleton<BattleData>.Instance.RaceDic.Count == 1);
+            RaceSession race = Singleton<BattleData>.Instance.RaceDic.Values.Single();
+            GameRun.Until(() => race.GetElement<GeneratorMonsterComponent>().IsDeployEnd);
+            return race;
         }
 
         /// <summary>A finger touches the map at one point and slides to another (the host's touchdrag).</summary>

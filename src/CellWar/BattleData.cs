@@ -444,13 +444,13 @@ namespace CellWar
         /// <summary>
         /// Stage flow is Normal, then KingWarUIAni once the round count reaches KingStageRound,
         /// then KingWar after KingWarAniFrame frames of animation. This relies on BattleStage
-        /// ordering Normal and KingWarUIAni below KingWar.
+        /// ordering Normal and DoubleAsset below KingWarUIAni, and KingWarUIAni below KingWar.
         /// </summary>
         void KingWarJudge()
         {
             if (battleStage == BattleStage.KingWar && curKingwarAniFrame > KingWarAniFrame)
                 return;
-            if (CurGameRounds >= KingStageRound && battleStage < BattleStage.KingWar)
+            if (CurGameRounds >= KingStageRound && battleStage < BattleStage.KingWarUIAni)
             {
                 battleStage = BattleStage.KingWarUIAni;
             }

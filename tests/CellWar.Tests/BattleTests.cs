@@ -33,6 +33,23 @@ namespace CellWar.Tests
         }
 
         /// <summary>
+        /// J19: the last round brings the king stage; after its intro both king towers turn into
+        /// the kings.
+        /// </summary>
+        [Fact]
+        public void TheLastRoundBringsTheKingStage()
+        {
+            StartBattle("j19king");
+            // Rounds of 1 s before the last in place of the battletime row's minutes.
+            List<int> rounds = Singleton<GameData>.Instance.GameRoundTimeList;
+            for (int i = 0; i < rounds.Count - 1; i++) rounds[i] = 1;
+            GameRun.Until(() => Singleton<BattleData>.Instance.battleStage == BattleStage.KingWar, 40f);
+            GameRun.Until(() => Singleton<BattleData>.Instance.MonsterDic.Values.Count(m => m.SessionData.ConfigData.TypeId == 29995) == 2
+                && !Singleton<BattleData>.Instance.MonsterDic.Values.Any(m => m.SessionData.ConfigData.TypeId == 29999));
+            GameRun.Quit();
+        }
+
+        /// <summary>
         /// J13: a race card dropped on the enemy's half builds on the own half once the server
         /// echoes it, spends its energy and raises the race's cost; with too little energy the tip
         /// shows and nothing is sent.

@@ -159,8 +159,7 @@ namespace BelriLix
         }
 
         /// <summary>
-        /// Only the first branch calls LoadBundle; when the bundle is already loaded, no reference
-        /// is added.
+        /// Goes through LoadBundle on every call, so the bundle gains a reference to release.
         /// </summary>
         public T[] LoadAllAsset<T>(string bundleName)
             where T : Object
@@ -176,13 +175,17 @@ namespace BelriLix
                     for (int i = 0; i < arr.Length; i++)
                     {
                         T asset = arr[i];
-                        bd.Assets.Add(asset.name, asset);
+                        if (!bd.Assets.ContainsKey(asset.name))
+                        {
+                            bd.Assets.Add(asset.name, asset);
+                        }
                         AssetTempTest(asset);
                     }
                 }
             }
             else
             {
+                LoadBundle(bundleName);
                 BundleData bd = m_bundles[bundleName];
                 arr = bd.AB.LoadAllAssets<T>();
                 if (arr != null)
@@ -205,7 +208,7 @@ namespace BelriLix
 
         /// <summary>
         /// Does nothing, and never calls back, if the bundle is already loaded; present
-        /// dependencies get no extra reference.
+        /// dependencies get one more reference.
         /// </summary>
         public IEnumerator LoadBundleAsync(string name, System.Action<AssetBundle> callback)
         {
@@ -217,6 +220,10 @@ namespace BelriLix
                     if (!m_bundles.ContainsKey(dependency))
                     {
                     	yield return AddBundleAsync(dependency);
+                    }
+                    else
+                    {
+                        m_bundles[dependency].Count++;
                     }
                 }
                 yield return AddBundleAsync(name);
@@ -234,6 +241,11 @@ namespace BelriLix
             {
                 AssetBundleCreateRequest ab = AssetBundle.LoadFromFileAsync(BundlePath + name);
                 yield return ab;
+                if (m_bundles.ContainsKey(name))
+                {
+                    m_bundles[name].Count++;
+                    yield break;
+                }
                 BundleData bd = new BundleData();
                 bd.AB = ab.assetBundle;
                 bd.Count++;
@@ -256,6 +268,7 @@ namespace BelriLix
             }
             else
             {
+                LoadBundle(bundleName);
                 BundleData bd = m_bundles[bundleName];
                 if (!bd.Assets.ContainsKey(assetName))
                 {
@@ -277,7 +290,8 @@ namespace BelriLix
         }
 
         /// <summary>
-        /// Every asset in the bundle is cast to T; the callback receives null if nothing came back.
+        /// Every asset of type T in the bundle is loaded; the callback receives null if nothing came
+        /// back.
         /// </summary>
         public IEnumerator LoadAllAssetAsync<T>(string bundleName, System.Action<T[]> callback)
             where T : Object
@@ -287,7 +301,7 @@ namespace BelriLix
             {
                 yield return LoadBundleAsync(bundleName, null);
                 BundleData bd = m_bundles[bundleName];
-                AssetBundleRequest ar = bd.AB.LoadAllAssetsAsync();
+                AssetBundleRequest ar = bd.AB.LoadAllAssetsAsync<T>();
                 yield return ar;
                 if (ar.allAssets != null)
                 {
@@ -295,7 +309,10 @@ namespace BelriLix
                     for (int i = 0; i < ar.allAssets.Length; i++)
                     {
                         T obj = (T)ar.allAssets[i];
-                        bd.Assets.Add(obj.name, obj);
+                        if (!bd.Assets.ContainsKey(obj.name))
+                        {
+                            bd.Assets.Add(obj.name, obj);
+                        }
                         AssetTempTest(obj);
                         asset[i] = obj;
                     }
@@ -303,9 +320,9 @@ namespace BelriLix
             }
             else
             {
-                // An already loaded bundle gets no extra reference here.
+                LoadBundle(bundleName);
                 BundleData bd = m_bundles[bundleName];
-                AssetBundleRequest ar = bd.AB.LoadAllAssetsAsync();
+                AssetBundleRequest ar = bd.AB.LoadAllAssetsAsync<T>();
                 yield return ar;
                 if (ar.allAssets != null)
                 {

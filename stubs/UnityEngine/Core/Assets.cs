@@ -317,11 +317,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Object[] LoadAllAssets()
-        {
-            return LoadAll(typeof(Object)).ToArray();
-        }
-
         private List<Object> LoadAll(Type type)
         {
             List<Object> list = new List<Object>();
@@ -336,9 +331,9 @@ namespace UnityEngine
             return list;
         }
 
-        public AssetBundleRequest LoadAllAssetsAsync()
+        public AssetBundleRequest LoadAllAssetsAsync<T>() where T : Object
         {
-            return new AssetBundleRequest { allAssets = LoadAllAssets(), m_isDone = true };
+            return new AssetBundleRequest { allAssets = LoadAll(typeof(T)).ToArray(), m_isDone = true };
         }
 
         /// <summary>Asset paths as Unity gives them: lower case, under "assets/".</summary>

@@ -168,8 +168,8 @@ namespace CellWar
             }
         }
         /// <summary>
-        /// Cohesion is skipped whenever separation fired. With no neighbours within 1.5, center
-        /// stays at zero, so the pull goes toward the world origin.
+        /// Cohesion is skipped whenever separation fired. With no neighbours within 1.5, it adds
+        /// nothing.
         /// </summary>
         static void GetTogetherNeighbor(AIComponent component)
         {
@@ -185,14 +185,13 @@ namespace CellWar
                     center += item.SessionData.Position;
                 }
                 center /= monsters.Count;
+                m_getTogetherDir += center - component.Monster.SessionData.Position;
+                m_sumDir += m_getTogetherDir *= 1f;
             }
-            
-            m_getTogetherDir += center - component.Monster.SessionData.Position;
-            m_sumDir += m_getTogetherDir *= 1f;
         }
         /// <summary>
         /// Alignment averages the forward vectors of neighbours within 3 and steers by the
-        /// difference from the unit's own forward.
+        /// difference from the unit's own forward; with no neighbours it adds nothing.
         /// </summary>
         static void AlignmentNeightbor(AIComponent component)
         {
@@ -209,9 +208,11 @@ namespace CellWar
                 }
             }
             if (m_alignmentCount > 0)
+            {
                 m_alignmentsDir /= m_alignmentCount;
-            m_alignmentDir = m_alignmentsDir - component.Monster.SessionData.Forward;
-            m_sumDir += m_alignmentDir *= 1f;
+                m_alignmentDir = m_alignmentsDir - component.Monster.SessionData.Forward;
+                m_sumDir += m_alignmentDir *= 1f;
+            }
         }
 
         static void GetSumDir(AIComponent component)

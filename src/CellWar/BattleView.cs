@@ -271,12 +271,13 @@ namespace CellWar
             Singleton<BattleSignal>.Instance.MapClickSignal.Dispatch(race.SessionData.Id, true);
 
             // While a building is still generating its builder, only the main card row shows.
-            // selectRaceCountId is recorded anyway, so a later select of the same building under
-            // ShowType.Monster is not skipped.
+            // showTpye is set back to ShowType.Race, so a later select of the same building shows
+            // its monster cards.
             if (RaceSystem.IsGenerateBuilder(raceCountId))
             {
                 selectRaceCountId = raceCountId;
                 DisplayAniMainUI();
+                showTpye = ShowType.Race;
                 return;
             }
 

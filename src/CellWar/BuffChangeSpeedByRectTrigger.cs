@@ -206,7 +206,7 @@ namespace CellWar
             {
                 if (m_addedRaceSession.ContainsKey(race.SessionData.Id))
                 {
-                    if (MathTool.IsInRect(m_centerPos, m_forwad, race.SessionData.Position, m_lenghtZ, m_widthX))
+                    if (MathTool.IsInRect(m_centerPos, m_forwad, race.SessionData.OriginRacePos, m_lenghtZ, m_widthX))
                     {
                         var buff = race.GetBuff(800013);
                         if (buff != null)

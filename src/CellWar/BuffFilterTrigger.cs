@@ -123,12 +123,11 @@ namespace CellWar
                     {
                         return true;
                     }
-                    break;
+                    return false;
                 default:
                     throw new NotSupportedException(string.Format("tpye:{0} not support", _combination));
             }
-            // With Or, a missing match also falls through to true, so this check never rejects
-            // under Or.
+            // Reached only when And finds no mismatch.
             return true;
         }
         protected bool CheckTarget(MonsterSessionData target)
@@ -162,7 +161,7 @@ namespace CellWar
                         return false;
                     }
                     break;
-                // With Or, one match accepts, but no match still falls through to true.
+                // With Or, one match accepts and no match rejects.
                 case Combination.Or:
                     if ((_specifiedType & SpecifiedType.AttributeType) > 0 && _attributeType.Contains(target.ConfigData.AttributeTypeEnum))
                     {
@@ -184,11 +183,11 @@ namespace CellWar
                     {
                         return true;
                     }
-                    break;
+                    return false;
                 default:
                     throw new NotSupportedException(string.Format("tpye:{0} not support", _combination));
             }
-            // Reached whenever And passes every check, and whenever Or finds no match.
+            // Reached whenever And passes every check.
             return true;
         }
 

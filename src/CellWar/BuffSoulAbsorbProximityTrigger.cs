@@ -82,10 +82,10 @@ namespace CellWar
                                         // skipped.
                                         if (BelriLix.Singleton<BattleData>.Instance.MonsterAbsorbList[i].curTime < maxTimes)
                                         {
-                                            // triggerDis is parsed but not applied; only the
-                                            // nearest candidate is chosen, at any range.
+                                            // Only candidates within triggerDis are considered; the
+                                            // nearest of them is chosen.
                                             float dis = Vector3.Distance(iData.TargetSessionData.Position, BelriLix.Singleton<BattleData>.Instance.MonsterAbsorbList[i].monster.SessionData.Position);
-                                            if (minDis == 0 || minDis > dis)
+                                            if (dis <= triggerDis && (minDis == 0 || minDis > dis))
                                             {
                                                 minDis = dis;
                                                 minIndex = i;

@@ -233,14 +233,21 @@ namespace CellWar
         public virtual bool HasBuff(int buffId)
         {
             BuffComponent buffComponent = GetElement<BuffComponent>();
-            // Unlike HasBuffAttribute, this does not check for null and throws when there is no
-            // BuffComponent.
+            // Like HasBuffAttribute, this returns false when there is no BuffComponent.
+            if (buffComponent == null)
+            {
+                return false;
+            }
             return buffComponent.HasBuff(buffId);
         }
 
         public virtual BuffInstance GetBuff(int buffId)
         {
             BuffComponent buffComponent = GetElement<BuffComponent>();
+            if (buffComponent == null)
+            {
+                return default(BuffInstance);
+            }
             return buffComponent.GetBuff(buffId);
         }
 

@@ -100,13 +100,21 @@ namespace CellWar
         }
 
         /// <summary>
-        /// Dequeues the head index on the assumption that it equals the turn being played, since
-        /// turns arrive in order.
+        /// Removes the index of the turn being played from the index queue, keeping the arrival
+        /// order of the others.
         /// </summary>
         private void RemoveFrameData()
         {
             this.m_cacheFrameDataDic.Remove(this.m_playFrameIndex);
-            this.m_waiforExcuteFrameIndex.Dequeue();
+            int count = this.m_waiforExcuteFrameIndex.Count;
+            for (int i = 0; i < count; i++)
+            {
+                int index = this.m_waiforExcuteFrameIndex.Dequeue();
+                if (index != this.m_playFrameIndex)
+                {
+                    this.m_waiforExcuteFrameIndex.Enqueue(index);
+                }
+            }
             this.m_playFrameIndex++;
         }
 

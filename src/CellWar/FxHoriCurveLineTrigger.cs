@@ -248,7 +248,7 @@ namespace CellWar
 
         private Vector3 AbsorbSourcePos()
         {
-            if (absorbSourcePos == Vector3.zero)
+            if (absorbSourcePos == Vector3.zero && iData.TargetSessionData != null)
             {
                 absorbSourcePos = iData.TargetSessionData.Position + iData.TargetSession.SessionData.ConfigData.CenterPos * iData.TargetSession.SessionData.ModelPercent;
             }

@@ -74,9 +74,8 @@ namespace CellWar
             }
             else
             {
-                // A shooter that is dead at entry still runs the sub-triggers and the render
-                // removal through this path.
-                Exit(frameIndex);
+                // A shooter that is dead at entry ends here without firing the sub-triggers.
+                Exit();
             }
         }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using BelriLix;
 using System;
+using System.Globalization;
 using SimpleECS;
 using SimplePhysics;
 
@@ -56,8 +57,8 @@ namespace CellWar
             string[] shootPoint = SessionData.ConfigData.LaunchPoint.Split(',');
             // LaunchPoint must hold at least two comma-separated floats; "1.2,3.5" gives a sitting
             // height of 1.2 and a standing height of 3.5.
-            m_sitShootPoint = new Vector3(0f, float.Parse(shootPoint[0]), 0f);
-            m_standupShootPoint = new Vector3(0f, float.Parse(shootPoint[1]), 0f);
+            m_sitShootPoint = new Vector3(0f, float.Parse(shootPoint[0], CultureInfo.InvariantCulture), 0f);
+            m_standupShootPoint = new Vector3(0f, float.Parse(shootPoint[1], CultureInfo.InvariantCulture), 0f);
             // The tower starts seated, so firing begins from the lower point.
             m_laserLightShootPoint = m_sitShootPoint;
             m_bodyRotation = SessionData.Rotation;

@@ -16,7 +16,7 @@ namespace  CellWar
             base.Tick(inputData, outputData);
             AIInputData input = inputData.Get<AIInputData>();
 
-            if ( input.monsterData.CurSkillData.SkillCDFrame <= input.battleData.FrameCount  && input.monsterData.CurSkillData.SkillId == input.monsterData.Skill2Data.SkillId)
+            if ( input.monsterData.CurSkillData != null && input.monsterData.CurSkillData.SkillCDFrame <= input.battleData.FrameCount  && input.monsterData.CurSkillData.SkillId == input.monsterData.Skill2Data.SkillId)
 		    {
                 return NodeState.SUCCESS;
             }

@@ -244,15 +244,16 @@ namespace CellWar
         }
 
         /// <summary>
-        /// Flags HasConnecter true even while removing the line, so Connect will not rebuild it.
+        /// Clears HasConnecter when removing the line, so Connect can rebuild it.
         /// </summary>
         private void RemoveLine(LinkNodeData node)
         {
             Singleton<RenderSystem>.Instance.RemoveRender(node.RenderId);
-            node.HasConnecter = true;
+            node.HasConnecter = false;
             if ((node != null) && (node.LineR != null))
             {
                 Singleton<FOWSignal>.Instance.RemoveVisibleFxTranSignal.Dispatch(node.LineR.transform);
+                node.LineR = null;
             }
         }
 
@@ -397,9 +398,8 @@ namespace CellWar
                         if (!node.IsConnected && (node.ScaleZ < 1f))
                         {
                             node.ScaleZ += node.ShootSpeed;
-                            // Clamped to 1; IsConnected is set only once it overshoots, so
-                            // stopping at exactly 1.0 leaves it false.
-                            if (node.ScaleZ > 1f)
+                            // Clamped to 1; IsConnected is set once it reaches or passes 1.
+                            if (node.ScaleZ >= 1f)
                             {
                                 node.ScaleZ = 1f;
                                 node.IsConnected = true;

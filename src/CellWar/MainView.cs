@@ -43,6 +43,7 @@ namespace CellWar
         private Transform roleCollider;
         private Animation roleAni;
         private Coroutine RolePlayCoroutine;
+        private Coroutine roleClickCoroutine;
         public MainFunctionView functionView;
         private EventTriggerListener backGroundBtn;
 
@@ -284,7 +285,11 @@ namespace CellWar
             if (roleSelecting)
             {
                 roleSelecting = false;
-                StartCoroutine(RoleClickPlay());
+                if (roleClickCoroutine != null)
+                {
+                    StopCoroutine(roleClickCoroutine);
+                }
+                roleClickCoroutine = StartCoroutine(RoleClickPlay());
                 return;
             }
             Ray ray = camera.ScreenPointToRay(pos);
@@ -314,7 +319,7 @@ namespace CellWar
                             // on any other card flies there instead.
                             if (curFunctionName.Contains(vo.name2))
                             {
-                                EnterFunction(hit.transform);
+                                EnterFunction(functionTranRoot.Find(vo.name2));
                             }
                             else
                             {

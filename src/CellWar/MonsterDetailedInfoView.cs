@@ -187,11 +187,15 @@ namespace CellWar
                 arbDataList[i].typeId = attributeConfig.TypeId;
                 arbDataList[i].name.text = attributeConfig.Name;
                 arbDataList[i].var = attributeConfig.Var;
-                // Value text is set only when level values exist; otherwise the row keeps the text
-                // it had before.
+                // Value text is set only when level values exist; otherwise the row's value text
+                // is cleared.
                 if (attributeConfig.LevelVar.Count != 0)
                 {
                     arbDataList[i].value.text = attributeConfig.MagicLevelVar;
+                }
+                else
+                {
+                    arbDataList[i].value.text = string.Empty;
                 }
             }
 
@@ -227,7 +231,7 @@ namespace CellWar
 
         /// <summary>
         /// Values come only from the player's unlocked monster data. Without that data, the loop
-        /// fills the first row's name and then stops.
+        /// fills each row's name and leaves its value empty.
         /// </summary>
         private void ShowEvent()
         {
@@ -249,11 +253,19 @@ namespace CellWar
                 arbDataList[i].name.text = attributeConfig.Name;
                 arbDataList[i].var = attributeConfig.Var;
 
-                if (monsterInfo == null) break;
+                if (monsterInfo == null)
+                {
+                    arbDataList[i].value.text = string.Empty;
+                    continue;
+                }
 
                 NetAttributeInfo attrInfo = monsterInfo.attrInfoList.Find(a => a.attrId == monsterConfig.AttributeDec[i]);
 
-                if (attrInfo == null) continue;
+                if (attrInfo == null)
+                {
+                    arbDataList[i].value.text = string.Empty;
+                    continue;
+                }
 
                 // Stored values are scaled by 10000. For example, 25000 gives 2.5, and attrValue
                 // becomes 2 by truncation.

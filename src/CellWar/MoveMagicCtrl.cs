@@ -115,9 +115,9 @@ namespace CellWar
                             // Only All sets the limit corners; the other areas reuse earlier
                             // corners, or leave them at zero.
                             twoByTwoLimit.startPoint = mapData.Grid.Nodes[dLength - 1, dWidth - 1].Position;
-                            // The indices must stay within the grid: XCount − (dLength − 1) is out
-                            // of range when dLength is 1.
-                            twoByTwoLimit.endPoint = mapData.Grid.Nodes[mapData.ConfigData.XCount - (dLength - 1), mapData.ConfigData.ZCount - 1].Position;
+                            // The indices must stay within the grid, so the last column is
+                            // XCount − 1.
+                            twoByTwoLimit.endPoint = mapData.Grid.Nodes[mapData.ConfigData.XCount - 1, mapData.ConfigData.ZCount - 1].Position;
                         }
                         else
                         {

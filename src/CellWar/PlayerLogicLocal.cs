@@ -37,6 +37,14 @@ namespace CellWar
             // Cleared first so a repeated match request does not hit a duplicate-key Add from an
             // earlier round.
             Singleton<BattleData>.Instance.PlayerDataList.Clear();
+            // The self session is reused across matches, so its per-fight data is emptied here.
+            PlayerSessionData selfSession = Singleton<GameData>.Instance.SelfSession;
+            selfSession.FormationBuffList.Clear();
+            selfSession.CurRaceDic.Clear();
+            selfSession.CurRaceCostDic.Clear();
+            selfSession.CurLimitNum.Clear();
+            selfSession.CurMonsterDic.Clear();
+            selfSession.CurMagicDic.Clear();
             // Random.Range with int arguments excludes the upper bound, so ids fall in
             // 100000..999998. The two ids are drawn independently; if they ever coincide, the
             // second Add throws.

@@ -235,9 +235,9 @@ namespace CellWar
                 {
                     // Each value packs a formation id above the low 8 bits and a buff config id in
                     // the low 8 bits. Example: 0x305 is binary 1100000101, giving formation 3 and
-                    // buff 5. A value below 256 yields fewer than 9 binary digits, making the
-                    // first Substring length zero or negative.
-                    string str = System.Convert.ToString(fightPlayer.formationBuffs[j], 2);
+                    // buff 5. A value below 256 is padded to 9 binary digits, so its formation
+                    // part reads as zero.
+                    string str = System.Convert.ToString(fightPlayer.formationBuffs[j], 2).PadLeft(9, '0');
                     string str1 = str.Substring(0, str.Length - 8);
                     string str2 = str.Substring(str.Length - 8, 8);
                     FormationBuffData formationBuffData = new FormationBuffData();

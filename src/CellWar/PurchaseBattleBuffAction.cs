@@ -38,6 +38,17 @@ namespace CellWar
             FormationConfigData configData = Singleton<ConfigDataManager<FormationConfigData>>.Instance
                 .GetConfigData(buffData.formationID);
 
+            // A formation that is already owned and not being replaced is rejected before any
+            // energy is spent.
+            var owned = m_playerSessionData.formationManager.GetFormationData();
+            for (int i = 0; i < owned.Count; i++)
+            {
+                if (i != m_ownId && owned[i].formationID == buffData.formationID)
+                {
+                    return;
+                }
+            }
+
             if (!m_playerSessionData.CanCreateRace(configData.Cost))
             {
                 if (PlayerId == Singleton<GameData>.Instance.MyId)
@@ -62,7 +73,6 @@ namespace CellWar
             }
 
             // AddFormationBuffData returns false without adding if the formation is already owned.
-            // The energy is still spent.
             m_playerSessionData.formationManager.AddFormationBuffData(buffData.formationID, buffData.buffID);
             m_playerSessionData.formationManager.BuildFormation();
             Singleton<FormationSignal>.Instance.PurchaseFormationCallBackSignal.Dispatch(PlayerId, buffData);

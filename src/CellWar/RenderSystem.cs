@@ -272,6 +272,7 @@ namespace CellWar
                         if (ro.OnRenderObjectDisable == null) { } else { ro.OnRenderObjectDisable(ro); }
                         PoolManager.TakeIn(ro.GameTransform.gameObject);
                         ro.GameTransform = null;
+                        ro.HasTransform = false;
                     }
                 }
                 else if (m_rt == RenderType.Delay) { }    

@@ -60,8 +60,8 @@ namespace CellWar
         public void MakeID(int nodeIndex)
         {
             // Packs node, formation and shape into one key. Example: node 3, formation 1, shape 0
-            // gives 3 | 16 | 0 = 19.
-            id = nodeIndex | (formationID << 4) | (shape << 5);
+            // gives 3 | (0 << 16) | (1 << 20) = 1048579.
+            id = (nodeIndex & 0xFFFF) | ((shape & 0xF) << 16) | (formationID << 20);
         }
 
         public bool IsSame(RuntimeFormationInfo other)

@@ -443,6 +443,7 @@ public class BuffChangeBaseDataTrigger : BuffTrigger
     {
         base.InternalEnter(frameIndex);
         m_curChangePercentList.Clear();
+        m_curChangeSpecificValue = 0;
         // Applies once on entry, then replays each stack that arrived before the trigger had data.
         AccumulativeEvent();
 

@@ -66,11 +66,15 @@ namespace CellWar
                 SkillInstance skill = component.RuningSkills[i];
                 if (skill != null)
                 {
-                    // A skill whose cooldown has ended stays in the list without being advanced;
-                    // only null entries are removed here.
+                    // A skill whose cooldown has ended leaves the list in the same pass, before a
+                    // later cast can take its recycled instance out of the pool again.
                     if (skill.IsCdEnd == false)
                     {
                         skill.UpdateTriggers(BattleData.Instance.FrameCount, 1);
+                    }
+                    if (skill.IsCdEnd && i < component.RuningSkills.Count)
+                    {
+                        component.RuningSkills.RemoveAt(i);
                     }
                 }
                 else

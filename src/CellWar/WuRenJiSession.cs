@@ -41,11 +41,14 @@ namespace CellWar
         protected override void OnLoadEntityCompleted()
         {
             base.OnLoadEntityCompleted();
-            // Find returns null if the model lacks this node; the next line then throws, while
-            // UpdateSession and the state callbacks check m_body for null.
+            // Find returns null if the model lacks this node; like UpdateSession and the state
+            // callbacks, the rounding below checks m_body for null.
             m_body = m_monsterGo.transform.Find("Dummy001/xuanzhuanguadian");
             // Rounded so every client starts from the same rotation value.
-            m_body.rotation = FloatTool.RoundRotation(m_body.rotation);
+            if (m_body != null)
+            {
+                m_body.rotation = FloatTool.RoundRotation(m_body.rotation);
+            }
         }
 
         /// <summary>

@@ -60,7 +60,8 @@ namespace CellWar
         /// </summary>
         private void Update()
         {
-            if(Input.GetKeyDown(KeyCode.H))
+            bool ownCamp = SessionData.Camp == Singleton<GameData>.Instance.SelfSession.Camp;
+            if(Input.GetKeyDown(KeyCode.H) && ownCamp && m_showUI && m_buildProcess <= 2)
             {
                 MvcSignalData data = new MvcSignalData();
                 data.Lid = SessionData.PlayerSession.Id;
@@ -69,7 +70,7 @@ namespace CellWar
             }
 
             
-            if(Input.GetKeyDown(KeyCode.J))
+            if(Input.GetKeyDown(KeyCode.J) && ownCamp && m_uc != null && m_uc.useBtn.gameObject.activeSelf)
             {
                 Singleton<MonsterSignal>.Instance.AtomicShootSignal.Dispatch(SessionData.Id);
             }

@@ -211,11 +211,14 @@ namespace CellWar
                 Singleton<BattleSignal>.Instance.KillAddWealthSignal.Dispatch(this, this.SessionData.ConfigData.DeathMoney);
             }
 
-            // From here on, 'other' is dereferenced without a null check, so the killer must be
-            // non-null.
-            this.SessionData.Camp = other.SessionData.Camp;
-            this.SessionData.TheHostGuestType = other.SessionData.TheHostGuestType;
-            this.SessionData.PlayerSession = other.SessionData.PlayerSession;
+            // Ownership moves to the killer's camp only when there is a killer; otherwise the
+            // current owner is kept.
+            if (other != null)
+            {
+                this.SessionData.Camp = other.SessionData.Camp;
+                this.SessionData.TheHostGuestType = other.SessionData.TheHostGuestType;
+                this.SessionData.PlayerSession = other.SessionData.PlayerSession;
+            }
 
             // Facing, material, model offset, UI colour and effect colour all key off the new
             // camp, so ownership has to be assigned before any of them.

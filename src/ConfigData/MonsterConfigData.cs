@@ -180,10 +180,10 @@ namespace ConfigData
             }
         }
         /// <summary>
-        /// Scale starts at one, not zero, so the zero check below never fires until something
-        /// resets it. ShowPos and ShowRot are what trigger parsing.
+        /// Scale starts at zero like position and rotation, so the first get of any of them
+        /// triggers parsing. If no scale is parsed, unit scale is returned.
         /// </summary>
-        private Vector3 showSca = Vector3.one;
+        private Vector3 showSca = Vector3.zero;
         public Vector3 ShowSca
         {
             get
@@ -191,6 +191,10 @@ namespace ConfigData
                 if (showSca == Vector3.zero)
                 {
                     SetShowPrefabXYZ();
+                    if (showSca == Vector3.zero)
+                    {
+                        return Vector3.one;
+                    }
                 }
                 return showSca;
             }

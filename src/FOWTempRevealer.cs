@@ -35,8 +35,8 @@ public class FOWTempRevealer : FOWRevealer
 
 	public override void Update(int deltaMS)
 	{
-		// Example: leftMS 500 and two 300 ms ticks leave -100, and IsValid then becomes true.
+		// Example: leftMS 500 and two 300 ms ticks leave -100, and IsValid then becomes false.
 		this.m_leftMS -= deltaMS;
-		this.m_isValid = (m_leftMS <= 0);
+		this.m_isValid = (m_leftMS > 0);
 	}
 }

@@ -156,12 +156,12 @@ namespace Network
                     {
                         ByteBuf buf = m_sendMessageList.Peek();
                         int msglength =  buf.ReadableBytes();
-                        // Each message takes msglength plus a 4-byte length prefix, but only
-                        // msglength is checked against the 4096 buffer.
+                        // Each message takes msglength plus a 4-byte length prefix, and both
+                        // are checked against the 4096 buffer.
                         int nNewLength = m_writeBufferSize + msglength;// 防止溢出  
                         // A message too large for the remaining space stays queued for a later
                         // pass.
-                        if (nNewLength < bufLength)
+                        if (nNewLength + m_msgHeadLength <= bufLength)
                         {
                             //消息长度
 							byte[] length = BitConverter.GetBytes(msglength);//消息字节流的长度
@@ -311,12 +311,12 @@ namespace Network
                     ipAddress = IPAddress.Parse(m_ip);
                 }else{                    
                  IPHostEntry ipHostInfo = Dns.GetHostEntry(m_ip);
-                 // Uses the first resolved address; the socket is IPv4 only, so an IPv6 first
-                 // result fails to connect.
+                 // Uses the first resolved address; the socket is created for its address
+                 // family.
                  ipAddress = ipHostInfo.AddressList[0];
                 }
                 IPEndPoint remoteEp = new IPEndPoint(ipAddress, m_port);
-				m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				m_socket = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 				m_socket.BeginConnect(remoteEp,
                     new AsyncCallback(ConnectCallback), m_socket);
                 // Waits up to 5 seconds on this thread; the callback signals the event on success
@@ -341,6 +341,8 @@ namespace Network
             catch (Exception e)
             {
                 Debug.Log("--------SocketClient [DoConnect] TCP连接异常: " + e.Message);
+                DoClosed();
+                EventType = NetEventType.ConnectTimeOut;
             }
         }
 
@@ -453,6 +455,10 @@ namespace Network
                             m_readBufferSize = m_readBufferLength;
                         }
                         SplitPackets();
+                    }
+                    else
+                    {
+                        DoClosed();
                     }
                 }
             }

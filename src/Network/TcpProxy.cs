@@ -201,6 +201,7 @@ namespace Network
 
             // Disconnect before notifying, so handlers already see a closed socket.
             m_socket.DisConnect();
+            IsStart = false;
 
             OnServerKillPlayerOnlined?.Invoke();
         }

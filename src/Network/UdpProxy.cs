@@ -80,6 +80,8 @@ namespace Network
                 m_socket.Reconnect(ipStrFormat, m_port);
                 m_socket.Start();
 
+                m_reconnectCount = m_reconnectMaxCount;
+
                 base.ReConnect();
             }
         }

@@ -32,13 +32,13 @@ public static class Persistence
     {
         return PlayerPrefs.GetInt(key);
     }
-    public static string GetFloat(string key)
-    {
-        return PlayerPrefs.GetString(key);
-    }
-    public static float GetString(string key)
+    public static float GetFloat(string key)
     {
         return PlayerPrefs.GetFloat(key);
+    }
+    public static string GetString(string key)
+    {
+        return PlayerPrefs.GetString(key);
     }
     /// <summary>
     /// Use this to tell a missing key from one stored as 0 or empty.

@@ -111,6 +111,11 @@ namespace SimpleECS
 		{
 			// Clearing the static makes the next Instance access rebuild from EntityManager and
 			// subscribe again.
+			Unsubscribe<C1>(OnEnableComponent, OnDisableComponent);
+			Unsubscribe<C2>(OnEnableComponent, OnDisableComponent);
+			Unsubscribe<C3>(OnEnableComponent, OnDisableComponent);
+			Unsubscribe<C4>(OnEnableComponent, OnDisableComponent);
+			Unsubscribe<C5>(OnEnableComponent, OnDisableComponent);
 			_i = null;
 		}
 

@@ -11,6 +11,16 @@ namespace SimpleECS
     {
         public virtual int Count { get { return 0; } }
         public virtual void Destroy(){}
+
+        protected static void Unsubscribe<T>(Action<Entity> onEnable, Action<Entity> onDisable) where T : EntityComponent<T>
+        {
+            Group<T> g = Group<T>.Instance;
+            if (g != null)
+            {
+                g.EnabledComponentEntityCallback -= onEnable;
+                g.DisabledComponentEntityCallback -= onDisable;
+            }
+        }
     }
 
     public class Group<C1, C2> : Group

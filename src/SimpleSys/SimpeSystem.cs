@@ -18,12 +18,12 @@ namespace SimpleSys
             List<T> instList = null;
             if (!m_sys.TryGetValue(id, out instList)) return null;
 
-            // With more than one entry the front one is handed out; with exactly one it is kept as
+            // With more than one entry the last one is handed out; with exactly one it is kept as
             // the prototype and a clone is made instead.
             if (instList.Count > 1)
             {
-                inst = instList[0];
-                instList.RemoveAt(0);
+                inst = instList[instList.Count - 1];
+                instList.RemoveAt(instList.Count - 1);
             }
             else if (instList.Count > 0)
             {

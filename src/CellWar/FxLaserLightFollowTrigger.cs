@@ -101,6 +101,8 @@ namespace CellWar
             {
                 m_startWidthCounter = m_startWidth;
                 m_endWidthCounter = m_endWidth;
+                m_isHit = false;
+                m_scaleZ = 0;
 
                 var ro = RenderSystem.Instance.AddRender(m_fxBundleName, m_fxName);
                 m_id = ro.Id;

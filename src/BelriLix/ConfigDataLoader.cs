@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CellWar;
 using ConfigData;
 using LitJson;
@@ -102,12 +103,12 @@ namespace BelriLix
                 foreach (string entry in buff.BuffFx.Split('|'))
                 {
                     string[] fx = entry.Split(',');
-                    infos[float.Parse(fx[0])] = new BuffConfigData.BuffFxInfo
+                    infos[float.Parse(fx[0], CultureInfo.InvariantCulture)] = new BuffConfigData.BuffFxInfo
                     {
                         bundleName = fx[1],
                         assetName = fx[2],
-                        scale = float.Parse(fx[3]),
-                        offset = float.Parse(fx[4]),
+                        scale = float.Parse(fx[3], CultureInfo.InvariantCulture),
+                        offset = float.Parse(fx[4], CultureInfo.InvariantCulture),
                         useOrgin = fx[5] == "1"
                     };
                 }
@@ -172,7 +173,7 @@ namespace BelriLix
             // "moves_cdSeconds"
             string[] move = data[InitConfigData.Player_int_racemove].Split('_');
             gameData.PlayerBattleInitMoveTime = int.Parse(move[0]);
-            gameData.PlayerBattleMoveTimeCD = float.Parse(move[1]);
+            gameData.PlayerBattleMoveTimeCD = float.Parse(move[1], CultureInfo.InvariantCulture);
             // Seconds of each round; the last round is the king stage.
             gameData.GameRoundTimeList = ParseIntList(data[InitConfigData.Player_string_battletime]);
             Singleton<BattleData>.Instance.KingStageRound = gameData.GameRoundTimeList.Count;
@@ -211,7 +212,7 @@ namespace BelriLix
                 return fallback;
             }
             string[] xyz = text.Split(',');
-            return new Vector3(float.Parse(xyz[0]), float.Parse(xyz[1]), float.Parse(xyz[2]));
+            return new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture));
         }
 
         private static List<int> ParseIntList(string text)

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using BelriLix;
 using UnityEngine;
 
@@ -32,9 +33,9 @@ namespace CellWar
             ParseGenericArgs(args);
             // Argument order is fixed: add flag, length along Z, width along X, speed percent.
             m_isAdd = args.Dequeue() == "1";
-            m_lenghtZ = float.Parse(args.Dequeue());
-            m_widthX = float.Parse(args.Dequeue());
-            m_speedPercent = float.Parse(args.Dequeue());
+            m_lenghtZ = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_widthX = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_speedPercent = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             // The in-zone test takes half the width; for example a width of 6 gives 3.
             m_halfWidthX = FloatTool.Round(m_widthX * 0.5f, 4);
         }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using BelriLix;
 
 namespace CellWar
@@ -20,8 +21,8 @@ namespace CellWar
 
         protected override void OnInit(Queue<string> args)
         {
-            _percentage = float.Parse(args.Dequeue());
-            _percentage2 = float.Parse(args.Dequeue());
+            _percentage = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            _percentage2 = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             _value = int.Parse(args.Dequeue());
             _value2 = int.Parse(args.Dequeue());
         }

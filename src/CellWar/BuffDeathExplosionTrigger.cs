@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using BelriLix;
 
 namespace CellWar
@@ -17,7 +18,7 @@ namespace CellWar
 
         protected override void OnInit(Queue<string> args)
         {
-            _percentage = float.Parse(args.Dequeue());
+            _percentage = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             _buffID = int.Parse(args.Dequeue());
         }
 

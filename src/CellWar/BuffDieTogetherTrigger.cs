@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using BelriLix;
 
@@ -26,7 +27,7 @@ namespace CellWar
             foreach (var t in fxInfo)
             {
                 var strInfo = t.Split('_');
-                _fxInfo[float.Parse(strInfo[0])] = float.Parse(strInfo[1]);
+                _fxInfo[float.Parse(strInfo[0], CultureInfo.InvariantCulture)] = float.Parse(strInfo[1], CultureInfo.InvariantCulture);
             }
         }
 

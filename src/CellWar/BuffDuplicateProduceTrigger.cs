@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using BelriLix;
 using UnityEngine;
 
@@ -22,7 +23,7 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             base.OnInit(args);
-            _probability = float.Parse(args.Dequeue());
+            _probability = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             _multiple = int.Parse(args.Dequeue());
             _value = int.Parse(args.Dequeue());
             _fxBundleName = args.Dequeue();

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using BelriLix;
 
 namespace CellWar
@@ -27,7 +28,7 @@ namespace CellWar
                 _damage = int.Parse(args.Dequeue());
             }
             StartFrameCount = int.Parse(args.Dequeue());
-            _radius = float.Parse(args.Dequeue());
+            _radius = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         }
 
         protected override void InternalEnter(int frameIndex)

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using BelriLix;
 
 namespace CellWar
@@ -25,8 +26,8 @@ namespace CellWar
             StartFrameCount = int.Parse(args.Dequeue());
             EndFrameCount = int.Parse(args.Dequeue());
 
-            m_hpParameter = float.Parse(args.Dequeue());
-            m_attackSpeedParameter = float.Parse(args.Dequeue());
+            m_hpParameter = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_attackSpeedParameter = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         }
 
         protected override void InternalEnter(int frameIndex)

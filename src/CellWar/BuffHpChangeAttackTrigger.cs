@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using BelriLix;
 
@@ -24,8 +25,8 @@ namespace CellWar
             StartFrameCount = int.Parse(args.Dequeue());
             EndFrameCount = int.Parse(args.Dequeue());
 
-            m_hpParameter = float.Parse(args.Dequeue());
-            m_demageParameter = float.Parse(args.Dequeue());
+            m_hpParameter = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_demageParameter = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         }
 
         protected override void InternalEnter(int frameIndex)

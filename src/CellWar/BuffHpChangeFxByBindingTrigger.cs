@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 namespace CellWar
 {
     /// <summary>
@@ -23,7 +24,7 @@ namespace CellWar
             EndFrameCount = -1;
             while (args.Count > 0)
             {
-                m_hpList.Add(float.Parse(args.Dequeue()));
+                m_hpList.Add(float.Parse(args.Dequeue(), CultureInfo.InvariantCulture));
                 m_indexList.Add(int.Parse(args.Dequeue()));
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -13,8 +14,8 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             ParseFilterArgs(args);
-            _percentage = float.Parse(args.Dequeue());
-            _value = float.Parse(args.Dequeue());
+            _percentage = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            _value = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         }
 
         public override int BeforeDamage(SkillInstance skill, MonsterSessionData target, int damage)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -14,7 +15,7 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             ParseGenericArgs(args);
-            ReducePercent = float.Parse(args.Dequeue());
+            ReducePercent = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         }
     }
 }

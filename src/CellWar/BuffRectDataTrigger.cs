@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -23,11 +24,11 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             ParseGenericArgs(args);
-            LengthZ = float.Parse(args.Dequeue());//chang
-            WidthX = float.Parse(args.Dequeue());//kuan
+            LengthZ = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);//chang
+            WidthX = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);//kuan
             BattleType = int.Parse(args.Dequeue());
             MaxMum = int.Parse(args.Dequeue());
-            OtherRemoveHpPercent = float.Parse(args.Dequeue());
+            OtherRemoveHpPercent = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             LineObjectBundleName = args.Dequeue();//prefab
             LineObjectName = args.Dequeue();//line
         }

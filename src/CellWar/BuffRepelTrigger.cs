@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -15,7 +16,7 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             ParseGenericArgs(args);
-            m_repel = float.Parse(args.Dequeue());
+            m_repel = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         }
         protected override void InternalEnter(int frameIndex)
         {

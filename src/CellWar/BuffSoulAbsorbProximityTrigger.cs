@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -24,7 +25,7 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             ParseGenericArgs(args);
-            triggerDis = float.Parse(args.Dequeue());
+            triggerDis = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             triggerNeedCount = int.Parse(args.Dequeue());
             camp = int.Parse(args.Dequeue());
             raceList = new List<int>();

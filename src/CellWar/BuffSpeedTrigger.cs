@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -19,7 +20,7 @@ namespace CellWar
         {
             ParseGenericArgs(args);
             m_isAdd = args.Dequeue() == "1";
-            m_speedPercent = float.Parse(args.Dequeue());
+            m_speedPercent = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         }
 
 

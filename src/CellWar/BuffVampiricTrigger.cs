@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -19,7 +20,7 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             ParseFilterArgs(args);
-            _percentage = float.Parse(args.Dequeue());
+            _percentage = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             _value = int.Parse(args.Dequeue());
             _fxBundleName = args.Dequeue();
             _fxAssetName = args.Dequeue();
@@ -29,7 +30,7 @@ namespace CellWar
             foreach (var each in info)
             {
                 var single = each.Split('_');
-                _fxInfo[float.Parse(single[0])] = float.Parse(single[1]);
+                _fxInfo[float.Parse(single[0], CultureInfo.InvariantCulture)] = float.Parse(single[1], CultureInfo.InvariantCulture);
             }
         }
 

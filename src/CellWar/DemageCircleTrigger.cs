@@ -1,6 +1,7 @@
 namespace CellWar
 {
     using System.Collections.Generic;
+    using System.Globalization;
 
     /// <summary>
     /// Damages every valid enemy in a circle once on enter, optionally applying a buff to
@@ -18,7 +19,7 @@ namespace CellWar
         protected override void OnInit(Queue<string> args)
         {
             StartFrameCount = int.Parse(args.Dequeue());
-            m_radius = float.Parse(args.Dequeue());
+            m_radius = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             m_addself = args.Dequeue() == "1";
             // The buff id is optional; 0 means none.
             if (args.Count > 0)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 namespace CellWar
 {
@@ -51,8 +52,8 @@ namespace CellWar
         {
             StartFrameCount = int.Parse(args.Dequeue());
             EndFrameCount = -1;
-            m_speed = float.Parse(args.Dequeue());
-            m_topDist = float.Parse(args.Dequeue());
+            m_speed = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_topDist = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             m_follow = args.Dequeue() == "1";
             m_fxBundleName = args.Dequeue();
             m_fxName = args.Dequeue();

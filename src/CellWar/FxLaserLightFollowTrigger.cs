@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using AGUtil;
 
 namespace CellWar
@@ -40,11 +41,11 @@ namespace CellWar
             StartFrameCount = int.Parse(args.Dequeue());
             EndFrameCount = -1;
             m_laserOverFrameCount = int.Parse(args.Dequeue());
-            m_shootSpeed = float.Parse(args.Dequeue());
-            m_startWidthSpeed = float.Parse(args.Dequeue());
-            m_endWidthSpeed = float.Parse(args.Dequeue());
-            m_startWidth = float.Parse(args.Dequeue());
-            m_endWidth = float.Parse(args.Dequeue());
+            m_shootSpeed = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_startWidthSpeed = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_endWidthSpeed = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_startWidth = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_endWidth = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             m_fxBundleName = args.Dequeue();
             m_fxName = args.Dequeue();
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using BelriLix;
 using UnityEngine;
 using SimpleSys;
@@ -30,9 +31,9 @@ namespace CellWar
         {
             StartFrameCount=int.Parse(args.Dequeue());
             EndFrameCount = -1;
-            m_deviationHigh = float.Parse(args.Dequeue());
-            m_upForce = float.Parse(args.Dequeue());
-            m_moveDistPerSecond = float.Parse(args.Dequeue());
+            m_deviationHigh = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_upForce = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_moveDistPerSecond = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             m_fxBundleName = args.Dequeue();
             m_fxName = args.Dequeue();
         }

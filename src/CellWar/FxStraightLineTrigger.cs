@@ -1,5 +1,6 @@
 using BelriLix;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using SimpleSys;
 namespace CellWar
@@ -28,8 +29,8 @@ namespace CellWar
         {
             StartFrameCount = int.Parse(args.Dequeue());
             EndFrameCount = -1;
-            m_speed = float.Parse(args.Dequeue());
-            m_topDist = float.Parse(args.Dequeue());
+            m_speed = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+            m_topDist = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
             m_follow = args.Dequeue()=="1";
             m_fxBundleName = args.Dequeue();
             m_fxName = args.Dequeue();

@@ -2,6 +2,7 @@ using BelriLix;
 using ConfigData;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace CellWar
@@ -269,7 +270,7 @@ namespace ConfigData
                         if (!Dec[i].Contains("."))
                             break;
                         var data = Dec[i].Split('_');
-                        var value = float.Parse(data[0]);
+                        var value = float.Parse(data[0], CultureInfo.InvariantCulture);
                         var key = data[1];
                         speedDic.Add(value, key);
                     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar {
 public class SkillAttackAnnularDistTrigger : SimpleSys.Trigger {
@@ -10,8 +11,8 @@ public class SkillAttackAnnularDistTrigger : SimpleSys.Trigger {
 	/// </summary>
 	protected override void OnInit(Queue<string> args)
 	{
-		AttackInnerOutDistance = float.Parse(args.Dequeue());
-		AttackDistance = float.Parse(args.Dequeue());
+		AttackInnerOutDistance = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+		AttackDistance = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
 	}
 }
 }

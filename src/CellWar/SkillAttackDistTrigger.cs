@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar {
 public class SkillAttackDistTrigger : SimpleSys.Trigger {
@@ -8,7 +9,7 @@ public class SkillAttackDistTrigger : SimpleSys.Trigger {
 	/// </summary>
 	protected override void OnInit(Queue<string> args)
 	{
-		AttackDistance = float.Parse(args.Dequeue());
+		AttackDistance = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
 	}
 }
 }

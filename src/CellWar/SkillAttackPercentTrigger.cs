@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CellWar {
 public class SkillAttackPercentTrigger : SimpleSys.Trigger {
@@ -9,7 +10,7 @@ public class SkillAttackPercentTrigger : SimpleSys.Trigger {
 	/// </summary>
 	protected override void OnInit(Queue<string> args)
 	{
-		AttackPercent = float.Parse(args.Dequeue());
+		AttackPercent = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
 	}
 }
 }

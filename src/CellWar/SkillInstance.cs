@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ConfigData;
 using SimpleSys;
 
@@ -357,7 +358,7 @@ public class BuffAddOrRemoveHpTrigger : BuffTrigger
     {
         ParseGenericArgs(args);
         m_initIntervalFrameCount = int.Parse(args.Dequeue());
-        m_hpPercent = float.Parse(args.Dequeue());
+        m_hpPercent = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
 
         m_isAdd = args.Dequeue() == "1";
     }
@@ -432,8 +433,8 @@ public class BuffChangeBaseDataTrigger : BuffTrigger
     {
         ParseGenericArgs(args);
         m_isAdd = args.Dequeue() == "1";
-        m_changePercent = float.Parse(args.Dequeue());
-        m_changeSpecificValue = float.Parse(args.Dequeue());
+        m_changePercent = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
+        m_changeSpecificValue = float.Parse(args.Dequeue(), CultureInfo.InvariantCulture);
         m_curChangePercentList = new List<float>();
         m_curChangeSpecificValue = 0;
         m_times = 0;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace ConfigData
@@ -115,11 +116,11 @@ namespace ConfigData
                 return;
             }
             string[] array1 = arry[0].Split('_');
-            showPos = new Vector3(float.Parse(array1[0]), float.Parse(array1[1]), float.Parse(array1[2]));
+            showPos = new Vector3(float.Parse(array1[0], CultureInfo.InvariantCulture), float.Parse(array1[1], CultureInfo.InvariantCulture), float.Parse(array1[2], CultureInfo.InvariantCulture));
             string[] array2 = arry[1].Split('_');
-            showRot = new Vector3(float.Parse(array2[0]), float.Parse(array2[1]), float.Parse(array2[2]));
+            showRot = new Vector3(float.Parse(array2[0], CultureInfo.InvariantCulture), float.Parse(array2[1], CultureInfo.InvariantCulture), float.Parse(array2[2], CultureInfo.InvariantCulture));
             string[] array3 = arry[2].Split('_');
-            showSca = new Vector3(float.Parse(array3[0]), float.Parse(array3[1]), float.Parse(array3[2]));
+            showSca = new Vector3(float.Parse(array3[0], CultureInfo.InvariantCulture), float.Parse(array3[1], CultureInfo.InvariantCulture), float.Parse(array3[2], CultureInfo.InvariantCulture));
         }
 
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using SimpleAstar;
 
 namespace ConfigData
@@ -71,8 +72,8 @@ namespace ConfigData
         private void AnalysisBloodUI()
         {
             string[] arr = BloodInfo.Split('_');
-            this.bloodHight = float.Parse(arr[0]);
-            this.bloodWidth = float.Parse(arr[1]);
+            this.bloodHight = float.Parse(arr[0], CultureInfo.InvariantCulture);
+            this.bloodWidth = float.Parse(arr[1], CultureInfo.InvariantCulture);
         }
         private void PariseAtomicBomPar()
         {
@@ -209,7 +210,7 @@ namespace ConfigData
                     // PrefabCenter is "x,y,z", with commas here rather than underscores. A center
                     // at exactly the origin is re-parsed on each get.
                     string[] arry = PrefabCenter.Split(',');
-                    m_centerPos = new Vector3(float.Parse(arry[0]), float.Parse(arry[1]), float.Parse(arry[2]));
+                    m_centerPos = new Vector3(float.Parse(arry[0], CultureInfo.InvariantCulture), float.Parse(arry[1], CultureInfo.InvariantCulture), float.Parse(arry[2], CultureInfo.InvariantCulture));
                 }
                 return m_centerPos;
             }
@@ -222,11 +223,11 @@ namespace ConfigData
                 return;
             }
             string[] array1 = arry[0].Split('_');
-            showPos = new Vector3(float.Parse(array1[0]), float.Parse(array1[1]), float.Parse(array1[2]));
+            showPos = new Vector3(float.Parse(array1[0], CultureInfo.InvariantCulture), float.Parse(array1[1], CultureInfo.InvariantCulture), float.Parse(array1[2], CultureInfo.InvariantCulture));
             string[] array2 = arry[1].Split('_');
-            showRot = new Vector3(float.Parse(array2[0]), float.Parse(array2[1]), float.Parse(array2[2]));
+            showRot = new Vector3(float.Parse(array2[0], CultureInfo.InvariantCulture), float.Parse(array2[1], CultureInfo.InvariantCulture), float.Parse(array2[2], CultureInfo.InvariantCulture));
             string[] array3 = arry[2].Split('_');
-            showSca = new Vector3(float.Parse(array3[0]), float.Parse(array3[1]), float.Parse(array3[2]));
+            showSca = new Vector3(float.Parse(array3[0], CultureInfo.InvariantCulture), float.Parse(array3[1], CultureInfo.InvariantCulture), float.Parse(array3[2], CultureInfo.InvariantCulture));
         }
 
         public int TypeId;

@@ -96,6 +96,10 @@ namespace SimpleECS
         }
         public override void Destroy()
         {
+            Unsubscribe<C1>(OnEnableComponent, OnDisableComponent);
+            Unsubscribe<C2>(OnEnableComponent, OnDisableComponent);
+            Unsubscribe<C3>(OnEnableComponent, OnDisableComponent);
+            Unsubscribe<C4>(OnEnableComponent, OnDisableComponent);
             _i = null;
         }
     }

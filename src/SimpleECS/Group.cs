@@ -126,10 +126,13 @@ namespace SimpleECS
             }
         }
         /// <summary>
-        /// Only drops the cached instance. The next Instance read builds a new group.
+        /// Leaves the single-component groups' callbacks and drops the cached instance. The next
+        /// Instance read builds a new group.
         /// </summary>
         public override void Destroy()
         {
+            Unsubscribe<C1>(OnEnableComponent, OnDisableComponent);
+            Unsubscribe<C2>(OnEnableComponent, OnDisableComponent);
             _i = null;
         }
     }
@@ -222,6 +225,9 @@ namespace SimpleECS
         }
         public override void Destroy()
         {
+            Unsubscribe<C1>(OnEnableComponent, OnDisableComponent);
+            Unsubscribe<C2>(OnEnableComponent, OnDisableComponent);
+            Unsubscribe<C3>(OnEnableComponent, OnDisableComponent);
             _i = null;
         }
     }

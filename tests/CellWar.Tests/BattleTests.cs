@@ -214,6 +214,11 @@ namespace CellWar.Tests
             YuanZiDanSession bomb = Singleton<BattleData>.Instance.MonsterDic.Values.OfType<YuanZiDanSession>().Single();
             string ui = "UIRoot/MiddleUICanvas/MonsterHighPriorityUIRoot/AtomicBombUI/";
             Func<string> timer = () => bomb.GetComponentInChildren<TextMesh>().text;
+            // The fire key does nothing while the bomb is not built: its level-up button stays.
+            GameRun.Until(() => GameRun.Find(ui + "Evolvo") != null);
+            CellWar.Host.Program.Run("key J");
+            CellWar.Host.Program.Run("wait 2");
+            Assert.NotNull(GameRun.Find(ui + "Evolvo"));
 
             // Each stage: the button (its cost on it) sends action 6; the echo spends the energy
             // and the countdown runs down over the bomb until its stage is built.
@@ -315,6 +320,19 @@ namespace CellWar.Tests
 
             int[] speeds = Enumerable.Range(4, 10).Select(i => { frames.AddOneFrame(i, new Queue<NetAction>()); return frames.ProcessSpeed; }).ToArray();
             Assert.Equal(new[] { 1, 1, 1, 1, 2, 2, 2, 2, 3, 3 }, speeds);
+
+            // A turn that came before an earlier one stays queued when that one is played, so the
+            // gap before it is what is asked for next.
+            frames = new FrameDataManager();
+            frames.Initialize();
+            asked.Clear();
+            foreach (int turn in new[] { 3, 1, 5 })
+            {
+                frames.AddOneFrame(turn, new Queue<NetAction>());
+            }
+            frames.UpdateFrameData();
+            frames.ProcessLossFrame();
+            Assert.Equal(new[] { 2, 1 }, new[] { asked.Single().Index, asked.Single().Count });
             Singleton<PlayerSignal>.Despose();
         }
 

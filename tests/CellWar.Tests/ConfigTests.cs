@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using BelriLix;
 using ConfigData;
@@ -10,10 +11,25 @@ namespace CellWar.Tests
     {
         /// <summary>
         /// As the boot runs it: the bundles from the editor folder, then GameData.Initialize loads
-        /// every shipped table and fills the fields the battle reads but no row holds as such.
+        /// every shipped table and fills the fields the battle reads but no row holds as such; on a
+        /// machine whose locale writes a decimal comma, the tables' dotted numbers read the same.
         /// </summary>
         [Fact]
         public void InitializeFillsTheBattleRowsFromTheShippedTables()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                BootAndLoadTheTables();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        private static void BootAndLoadTheTables()
         {
             PlayerLoop.Reset();
             Application.SetPaths(Path.Combine(GameRun.Repo(), "src", "Game", "Assets"), Path.Combine(Path.GetTempPath(), "cellwar-config"), null);
@@ -40,6 +56,7 @@ namespace CellWar.Tests
             Assert.Null(buffs.GetBuffFxInfo(1, 0.54f));
             Assert.Equal("FX_FormationBuff_1", buffs.GetBuffFxInfo(1, 0.38f).assetName);
             Assert.Null(buffs.GetBuffFxInfo(0, 0.38f));
+            Assert.Equal(1.8f, SkillManager.Instance.GetConfigData(700103).AttackDistance);
             Singleton<GameData>.Instance.Release();
         }
     }

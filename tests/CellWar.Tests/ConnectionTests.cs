@@ -70,8 +70,8 @@ namespace CellWar.Tests
 
         /// <summary>
         /// B1: a second login of the account elsewhere (the host program as a second device) makes
-        /// the server send 1104: the first game drops TCP and shows tip 602, whose button returns to
-        /// the login screen, where the sign-in runs again through SDKSwitch.
+        /// the server send 1104: the first game drops TCP for good and shows tip 602, whose button
+        /// returns to the login screen, where the sign-in runs again through SDKSwitch.
         /// </summary>
         [Fact]
         public void ASecondLoginOfTheAccountKicksTheFirst()
@@ -100,6 +100,12 @@ namespace CellWar.Tests
             }
             Assert.False(Tcp.Connected);
             Assert.True(AppSetting.Instance.isRelogin);
+            // The kicked game stays off: no heartbeat times out into a reconnect.
+            int heartTimeOuts = 0;
+            Tcp.OnHeartTimeOut += () => heartTimeOuts++;
+            CellWar.Host.Program.Run("wait 25");
+            Assert.Equal(0, heartTimeOuts);
+            Assert.False(Tcp.Connected);
 
             CellWar.Host.Program.Run("click " + Reconnect + "NetError/Button");
             GameRun.Until(() => GameRun.Find(Main) == null);

@@ -109,6 +109,24 @@ namespace CellWar.Tests
             Singleton<NetManager>.Despose();
         }
 
+        /// <summary>
+        /// An address that does not parse ends the TCP connect with its timeout event, so the
+        /// game retries instead of staying in Connecting.
+        /// </summary>
+        [Fact]
+        public void AnAddressThatDoesNotParseEndsTheConnectWithItsTimeout()
+        {
+            PlayerLoop.Reset();
+            Singleton<NetManager>.Despose();
+            NetManager net = Singleton<NetManager>.Instance;
+            int timeOuts = 0;
+            net.Tcp.OnConnectTimeOut = () => timeOuts++;
+            net.Connect(NetSocketType.Tcp, "not-an-address", 18081, true);
+            GameRun.UntilNet(() => timeOuts > 0);
+            net.ShutDown();
+            Singleton<NetManager>.Despose();
+        }
+
         [Fact]
         public async Task HttpPostsTheJsonFormFieldAndHandsBackTheBody()
         {

@@ -14,7 +14,7 @@ namespace CellWar.Tests
         private const string Hud = "UIRoot/BottomUICanvas/BattleEntry/BattleUIView";
 
         /// <summary>
-        /// J19: the server's frames drive the lockstep; the HUD shows the starting energy, mana,
+        /// The server's frames drive the lockstep; the HUD shows the starting energy, mana,
         /// move times and population, and the round countdown runs down.
         /// </summary>
         [Fact]
@@ -33,7 +33,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J19: the last round brings the king stage; after its intro both king towers turn into
+        /// The last round brings the king stage; after its intro both king towers turn into
         /// the kings.
         /// </summary>
         [Fact]
@@ -50,7 +50,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J13: a race card dropped on the enemy's half builds on the own half once the server
+        /// A race card dropped on the enemy's half builds on the own half once the server
         /// echoes it, spends its energy and raises the race's cost; with too little energy the tip
         /// shows and nothing is sent.
         /// </summary>
@@ -85,7 +85,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J14: a tap on an own building and one of its monster cards picks the monster; at the
+        /// A tap on an own building and one of its monster cards picks the monster; at the
         /// round end the building produces three of them (the population shows them), and they walk
         /// across the middle into the enemy's area and hurt one of its towers.
         /// </summary>
@@ -114,7 +114,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J15: an own building dragged to an empty cell moves there once the server echoes it and
+        /// An own building dragged to an empty cell moves there once the server echoes it and
         /// frees its old cell.
         /// </summary>
         [Fact]
@@ -133,7 +133,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J17: the formation shop's offers are bought for energy and added once the server
+        /// The formation shop's offers are bought for energy and added once the server
         /// echoes them; with the three slots full, a bought formation replaces the slot of its kind.
         /// </summary>
         [Fact]
@@ -162,7 +162,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J16: a magic card dropped on the enemy's side casts there once the server echoes it:
+        /// A magic card dropped on the enemy's side casts there once the server echoes it:
         /// the spell hurts the enemy tower under it and mana is spent; without mana the tip shows.
         /// </summary>
         [Fact]
@@ -185,7 +185,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J18: with the fifth starting deck, a race 2 building produces the atomic bomb at the
+        /// With the fifth starting deck, a race 2 building produces the atomic bomb at the
         /// round end; its level-up button builds it in two paid stages under a countdown, and its
         /// fire button launches it at the enemy's back, where it hurts the king tower.
         /// </summary>
@@ -246,7 +246,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J20: the enemy king tower's death ends the fight; the settlement shows the win and the
+        /// The enemy king tower's death ends the fight; the settlement shows the win and the
         /// score from the server, the rank's score is the new one, and Close goes back to the main
         /// screen, from where the next match starts afresh.
         /// </summary>
@@ -274,7 +274,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// B3: the frames dropped while the battle starts (its lockstep is set up 3 s after the
+        /// The frames dropped while the battle starts (its lockstep is set up 3 s after the
         /// first frame) are asked for again from frame 1, played, and the backlog caught up.
         /// </summary>
         [Fact]

@@ -9,7 +9,7 @@ namespace CellWar.Tests
     public class BundlePoolTests
     {
         /// <summary>
-        /// Job B6: BundleManager loads a prefab from a bundle folder (read the way it reads them in
+        /// BundleManager loads a prefab from a bundle folder (read the way it reads them in
         /// the editor layout), and a PoolManager pool hands its instances out and takes them back
         /// across a scene load.
         /// </summary>

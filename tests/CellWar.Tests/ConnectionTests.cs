@@ -17,7 +17,7 @@ using Xunit;
 namespace CellWar.Tests
 {
     /// <summary>
-    /// B1, B2, B4, B10: staying connected, against the server stand-in.
+    /// Staying connected, against the server stand-in.
     /// </summary>
     public class ConnectionTests
     {
@@ -29,7 +29,7 @@ namespace CellWar.Tests
         private static string Key { get { return Singleton<GameData>.Instance.TcpReconnectKey; } }
 
         /// <summary>
-        /// B1: the heartbeat is answered; while the server stalls it goes unanswered, the game shows
+        /// The heartbeat is answered; while the server stalls it goes unanswered, the game shows
         /// the net-fault tip, reconnects and resumes with a new key (1103); once the server knows
         /// the key no more (a restart), the reconnect gets -1 and the socket stays closed.
         /// </summary>
@@ -69,7 +69,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// B1: a second login of the account elsewhere (the host program as a second device) makes
+        /// A second login of the account elsewhere (the host program as a second device) makes
         /// the server send 1104: the first game drops TCP for good and shows tip 602, whose button
         /// returns to the login screen, where the sign-in runs again through SDKSwitch.
         /// </summary>
@@ -117,7 +117,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// B4: a pause of a second changes nothing; one longer than 30 s logs out: the screens
+        /// A pause of a second changes nothing; one longer than 30 s logs out: the screens
         /// and the sockets close, LoginScene loads and the game signs in again (a new key).
         /// </summary>
         [Fact]
@@ -141,7 +141,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// B10: quit shuts the sockets; the server sees the connection end.
+        /// Quit shuts the sockets; the server sees the connection end.
         /// </summary>
         [Fact]
         public void QuitShutsTheSockets()
@@ -155,8 +155,8 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// B2, at the level of the game's NetManager and UdpProxy (a battle cannot be reached
-        /// yet): signed in and matched over TCP, in the fight room the heartbeat is answered;
+        /// At the level of the game's NetManager and UdpProxy: signed in and matched over TCP, in
+        /// the fight room the heartbeat is answered;
         /// while the link is cut an action and a heartbeat are lost, and once it is back the game
         /// reconnects (11010) and re-sends the action, which then comes back in a frame.
         /// </summary>

@@ -9,7 +9,7 @@ using FightMatchType = NetBusinessManager.FightMatchType;
 namespace CellWar.Tests
 {
     /// <summary>
-    /// J9-J12 from the main screen: deck choice, deck editing, matchmaking and the VS screen.
+    /// From the main screen: deck choice, deck editing, matchmaking and the VS screen.
     /// </summary>
     public class DeckTests
     {
@@ -20,7 +20,7 @@ namespace CellWar.Tests
         private const string Wait = "UIRoot/BottomUICanvas/PrewarMatchEntry/PrewarMatchView/";
 
         /// <summary>
-        /// J9: the deck in use shows its six cards; a page button switches deck (5004) and the
+        /// The deck in use shows its six cards; a page button switches deck (5004) and the
         /// screen redraws; Return goes back to the main screen.
         /// </summary>
         [Fact]
@@ -41,7 +41,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J10: a card's details show its attributes from the race list; a deck card is removed by
+        /// A card's details show its attributes from the race list; a deck card is removed by
         /// pressing it, UsingBtn adds the selected one; "show in main" stores the model; a page
         /// switch and Return save (5002) and the deck choice shows the saved deck.
         /// </summary>
@@ -76,7 +76,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J11: 1V1 opens the wait screen with its timer and tips; Cancel closes it and no match
+        /// 1V1 opens the wait screen with its timer and tips; Cancel closes it and no match
         /// follows; a second 1V1 is paired with the server's passive opponent, the tower falls and
         /// BattleScene loads.
         /// </summary>
@@ -105,7 +105,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J12: the VS screen shows both names; a tap after its start animation opens the battle
+        /// The VS screen shows both names; a tap after its start animation opens the battle
         /// screen and the camera flies in.
         /// </summary>
         [Fact]

@@ -7,7 +7,7 @@ namespace CellWar.Tests
     public class LoginTests
     {
         /// <summary>
-        /// J1-J4: the boot passes the loading screen, the SDK signs in, the HTTP and TCP logins
+        /// The boot passes the loading screen, the SDK signs in, the HTTP and TCP logins
         /// run and the main screen opens with the player's name from the server.
         /// </summary>
         [Fact]
@@ -21,7 +21,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J3: a start logs in with the account saved in PlayerPrefs, whoever the SDK signs in.
+        /// A start logs in with the account saved in PlayerPrefs, whoever the SDK signs in.
         /// </summary>
         [Fact]
         public void AStartLogsInWithTheSavedAccount()
@@ -38,7 +38,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J3, J22: while the login server does not answer, the login screen shows the net-fault
+        /// While the login server does not answer, the login screen shows the net-fault
         /// tip after a second; once it answers, the login goes on to the main screen.
         /// </summary>
         [Fact]
@@ -54,7 +54,7 @@ namespace CellWar.Tests
             GameRun.Quit();
         }
 
-        /// <summary>J22: a prompt the server sends shows its tip from the tips table.</summary>
+        /// <summary>A prompt the server sends shows its tip from the tips table.</summary>
         [Fact]
         public void AServerPromptShowsItsTip()
         {
@@ -71,7 +71,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// B5: the first start writes GameLocalData with the volumes and the default model; what
+        /// The first start writes GameLocalData with the volumes and the default model; what
         /// is saved there is read back at the next start.
         /// </summary>
         [Fact]
@@ -91,7 +91,7 @@ namespace CellWar.Tests
             GameRun.Quit();
         }
 
-        /// <summary>B7: each screen starts its own music: the main screen, then the deck choice.</summary>
+        /// <summary>Each screen starts its own music: the main screen, then the deck choice.</summary>
         [Fact]
         public void EachScreenStartsItsMusic()
         {

@@ -11,7 +11,7 @@ namespace CellWar.Tests
         private const string MainView = "UIRoot/BottomUICanvas/MainEntry/MainView";
 
         /// <summary>
-        /// J5, J21: a tap on a card flies the camera to it, a second tap on a card with no function
+        /// A tap on a card flies the camera to it, a second tap on a card with no function
         /// shows "coming soon", a tap on Sky flies back, and a second tap on Match opens the deck
         /// choice in place of the main screen; the next start no longer shows the Match guide.
         /// </summary>
@@ -49,7 +49,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J6: each name the rename rules refuse shows its tip and changes nothing; a name of 12
+        /// Each name the rename rules refuse shows its tip and changes nothing; a name of 12
         /// counted characters (six wide ones) is sent, and the main screen shows it.
         /// </summary>
         [Fact]
@@ -83,7 +83,7 @@ namespace CellWar.Tests
         }
 
         /// <summary>
-        /// J7: the ranking lists the server's rows (rank, name, division by score, score), the
+        /// The ranking lists the server's rows (rank, name, division by score, score), the
         /// division being the highest whose score is reached; Return closes it.
         /// </summary>
         [Fact]

@@ -5,8 +5,8 @@ namespace CellWar
     public class GeneralBunkerAI : SimpleAI.BehaviorTree
     {
         /// <summary>
-        /// Attacks if it can; otherwise it idles only while in attack state, and fails in any other
-        /// state.
+        /// Attacks if it can; otherwise it holds while in attack state, so the attack is not
+        /// broken off, and idles in any other state.
         /// </summary>
         public GeneralBunkerAI()
             : base("GeneralBunkerAI")

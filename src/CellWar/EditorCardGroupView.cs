@@ -244,10 +244,10 @@ namespace CellWar
 			wareConentTran = scrollTran.Find("Conent").GetComponent<RectTransform>();
 			guide = scrollTran.Find("Guide").GetComponent<RectTransform>();
 			gamelibCardGroupDic = new Dictionary<int, List<PrewarCardData>>();
-			int num = 0;
-			int num2 = 0;
+			int titleCount = 0;
+			int rowCount = 0;
 			// Races with an empty Tab list get no filter button, no title and no cards, so they
-			// also do not advance num or num2.
+			// also do not advance titleCount or rowCount.
 			foreach (KeyValuePair<int, ConfigData.RaceConfigData> item in rootView.raceConfig.configDataDic)
 			{
 				if (item.Value.Tab.Count <= 0)
@@ -281,7 +281,7 @@ namespace CellWar
 				Singleton<MusicManager>.Instance.ClickAudioEvent(data.btn);
 				data.tran.gameObject.SetActive(true);
 				// Filter buttons stack downwards 85 units apart, starting at y 150.
-				data.tran.localPosition = new Vector3(8f, 150 - num * 85, 0f);
+				data.tran.localPosition = new Vector3(8f, 150 - titleCount * 85, 0f);
 				TitleRaceData raceData = new TitleRaceData();
 				raceData.tran = UnityEngine.Object.Instantiate(baseRaceTitle).GetComponent<RectTransform>();
 				raceData.tran.SetParent(wareConentTran, false);
@@ -297,14 +297,13 @@ namespace CellWar
 				// Scroll offset at which this race's title sits at the top. It equals the height
 				// of all earlier titles plus earlier card rows. For example, after two races using
 				// 3 rows in total it is 2*130 + 3*230 = 950.
-				float num3 = (float)num * titleSize + (float)num2 * cardSizeY;
-				raceData.tran.anchoredPosition = new Vector2(-15f, titleDisPoint - num3);
+				float titleOffset = titleCount * titleSize + rowCount * cardSizeY;
+				raceData.tran.anchoredPosition = new Vector2(-15f, titleDisPoint - titleOffset);
 				// filterDic keeps insertion order in practice, and ScrollValueChange depends on
 				// these offsets rising in the order they were added.
-				filterDic.Add(data, num3);
+				filterDic.Add(data, titleOffset);
 				curRaceTitleList.Add(raceData);
-				List<PrewarCardData> list = new List<PrewarCardData>();
-				list = rootView.InitCardList(wareConentTran, item.Value.MonsterList.Count);
+				List<PrewarCardData> list = rootView.InitCardList(wareConentTran, item.Value.MonsterList.Count);
 				for (int j = 0; j < list.Count; j++)
 				{
 					int id = j;
@@ -315,14 +314,14 @@ namespace CellWar
 					rootView.SetCardInfo(list[id], item.Value.MonsterList[id], isMonster);
 					list[id].tran.gameObject.SetActive(true);
 					list[id].mask.gameObject.SetActive(true);
-					// Three cards per row. num4 gives the column (-1, 0 or +1 times cardSizeX) and
-					// num5 gives the row within this race.
-					int num4 = id % 3;
-					int num5 = id / 3;
+					// Three cards per row: column (-1, 0 or +1 times cardSizeX) and row within this
+					// race.
+					int column = id % 3;
+					int row = id / 3;
 					// Card centre y: half-steps past this race's title and earlier titles, plus
 					// this card's row and all earlier races' rows, plus dValue. For race 0, card 4
 					// (row 1) this is -160 - (65 + 345 + 0 + 10) = -580.
-					list[id].tran.anchoredPosition = new Vector2((num4 - 1) * cardSizeX, titleDisPoint - ((float)(num * 2 + 1) * titleSize * 0.5f + (float)(num5 * 2 + 1) * cardSizeY * 0.5f + (float)num2 * cardSizeY + dValue));
+					list[id].tran.anchoredPosition = new Vector2((column - 1) * cardSizeX, titleDisPoint - ((titleCount * 2 + 1) * titleSize * 0.5f + (row * 2 + 1) * cardSizeY * 0.5f + rowCount * cardSizeY + dValue));
 					// The pointer-data overload forwards the press to the ScrollRect so cards can
 					// be dragged to scroll. The id overload is combined after it and starts the
 					// long-press timer.
@@ -342,19 +341,18 @@ namespace CellWar
 					list[id].btn.onDrag = WareCardDrag;
 				}
 				gamelibCardGroupDic.Add(item.Value.TypeId, list);
-				num++;
+				titleCount++;
 				// Row count for this race, rounded up: 1 to 3 cards is 1 row, 4 is 2 rows.
-				num2 += (item.Value.MonsterList.Count - 1) / 3 + 1;
+				rowCount += (item.Value.MonsterList.Count - 1) / 3 + 1;
 			}
 			curCardGroupList = new List<PrewarCardFloatData>();
 			curCardGroupList = rootView.InitFloatCardList(selectCardGroupTran, rootView.maxCardCount);
 			addCardTip.SetAsLastSibling();
-			List<PrewarCardData> list2 = new List<PrewarCardData>();
 			// Card views for magic cards, created once and used nowhere else in this method.
-			list2 = rootView.InitCardList(wareConentTran, rootView.magicConfig.configDataDic.Count);
+			List<PrewarCardData> magicCardList = rootView.InitCardList(wareConentTran, rootView.magicConfig.configDataDic.Count);
 			// Content height covers every title and row, plus half the viewport, so the last race
 			// can still scroll up to its offset.
-			wareConentTran.sizeDelta = new Vector2(wareConentTran.sizeDelta.x, (float)num * titleSize + (float)num2 * cardSizeY + scrollTran.GetComponent<RectTransform>().sizeDelta.y * 0.5f);
+			wareConentTran.sizeDelta = new Vector2(wareConentTran.sizeDelta.x, titleCount * titleSize + rowCount * cardSizeY + scrollTran.GetComponent<RectTransform>().sizeDelta.y * 0.5f);
 			curSelectCard = rootView.InitCard(this.tran.Find("SelectCardFrame"));
 			showInMainBtn = EventTriggerListener.Get(rootView.transform.Find("ShowInMain"));
 			Singleton<MusicManager>.Instance.ClickAudioEvent(showInMainBtn);
@@ -365,9 +363,9 @@ namespace CellWar
 			pageBtnDic = new Dictionary<int, PageBtnData>();
 			// One tab per child of Pages. The child index is the page number, which also indexes
 			// GameData.CardGroupList.
-			for (int num6 = 0; num6 < pageTran.childCount; num6++)
+			for (int i = 0; i < pageTran.childCount; i++)
 			{
-				int _page = num6;
+				int _page = i;
 				PageBtnData data = new PageBtnData();
 				data.page = _page;
 				data.tran = pageTran.GetChild(_page);
@@ -422,19 +420,19 @@ namespace CellWar
 			}
 			rootView.modelPointRootPos = modelPos;
 			tran.gameObject.SetActive(true);
-			int num = curGardGroup.monsterIdList.Count + curGardGroup.magicIdList.Count;
-			bool flag = num >= rootView.maxCardCount;
-			// num2 counts the add slot as one extra entry when the deck is not full. It is not
-			// read again.
-			int num2 = (flag ? num : (num + 1));
-			cardCountTool.UpdateValue(num);
+			int cardCount = curGardGroup.monsterIdList.Count + curGardGroup.magicIdList.Count;
+			bool isFull = cardCount >= rootView.maxCardCount;
+			// slotCount counts the add slot as one extra entry when the deck is not full. It is
+			// not read again.
+			int slotCount = (isFull ? cardCount : (cardCount + 1));
+			cardCountTool.UpdateValue(cardCount);
 			for (int i = 0; i < curGardGroup.monsterIdList.Count; i++)
 			{
 				int id = i;
 				rootView.SetCardInfo(curCardGroupList[id], curGardGroup.monsterIdList[id], true);
 				// Slot x grows by wareDis (158) from wareStartPoint (-420). For example, slot 3
 				// sits at x 54.
-				curCardGroupList[id].tran.anchoredPosition = new Vector2(wareStartPoint + (float)id * wareDis, 0f);
+				curCardGroupList[id].tran.anchoredPosition = new Vector2(wareStartPoint + id * wareDis, 0f);
 				curCardGroupList[id].btn.onDown = delegate
 				{
 					// The closures capture curGardGroup as a field, so they read whichever deck is
@@ -469,14 +467,14 @@ namespace CellWar
 				curCardGroupList[id2].btn.onDrag = GroupCardClickDrag;
 			}
 			// Hides slots left over from a larger earlier deck.
-			for (int k = num; k < curCardGroupList.Count; k++)
+			for (int k = cardCount; k < curCardGroupList.Count; k++)
 			{
 				curCardGroupList[k].tran.gameObject.SetActive(false);
 			}
-			addCardTip.gameObject.SetActive(!flag);
-			if (!flag)
+			addCardTip.gameObject.SetActive(!isFull);
+			if (!isFull)
 			{
-				addCardTip.anchoredPosition = new Vector2(wareStartPoint + (float)num * wareDis, 0f);
+				addCardTip.anchoredPosition = new Vector2(wareStartPoint + cardCount * wareDis, 0f);
 			}
 		}
 
@@ -693,10 +691,10 @@ namespace CellWar
 					{
 						continue;
 					}
-					bool flag = rootView.monsterConfig.configDataDic.ContainsKey(id);
+					bool isMonster = rootView.monsterConfig.configDataDic.ContainsKey(id);
 					usingBtn.gameObject.SetActive(true);
-					bool flag2 = dynamicView.IsInCardGroup(curGardGroup, id);
-					dynamicView.SelectWareCard(flag2, curSelectLibraryCard, item.Value[i], usingBtn.transform);
+					bool isInCardGroup = dynamicView.IsInCardGroup(curGardGroup, id);
+					dynamicView.SelectWareCard(isInCardGroup, curSelectLibraryCard, item.Value[i], usingBtn.transform);
 					ShowGuide(curSelectLibraryCard, item.Value[i]);
 					// The previously selected card loses its clear "selected" mask, unless it is
 					// in the deck and so stays white.
@@ -710,7 +708,7 @@ namespace CellWar
 						scrollFuning = true;
 						dynamicView.SetCardLibPos(wareConentTran, scroll, curSelectLibraryCard);
 					}
-					if (flag2)
+					if (isInCardGroup)
 					{
 						item.Value[i].mask.color = Color.white;
 					}
@@ -739,7 +737,7 @@ namespace CellWar
 					roleAni = null;
 					lovePointTran = null;
 					StopStandbyFx();
-					if (flag)
+					if (isMonster)
 					{
 						GameObject model;
 						Animator component = null;
@@ -748,16 +746,16 @@ namespace CellWar
 						// The prefab is looked up in the ordinary bundle first, then in the
 						// high-detail bundle. Only high-detail models get idle animation, the love
 						// point and the show-in-main button.
-						int num = ordinaryNameList.FindIndex((string a) => a == prefabName);
-						if (num >= 0)
+						int ordinaryIndex = ordinaryNameList.FindIndex((string a) => a == prefabName);
+						if (ordinaryIndex >= 0)
 						{
-							model = UnityEngine.Object.Instantiate(Singleton<BundleManager>.Instance.LoadAsset<GameObject>("prefab/monster", ordinaryNameList[num]));
+							model = UnityEngine.Object.Instantiate(Singleton<BundleManager>.Instance.LoadAsset<GameObject>("prefab/monster", ordinaryNameList[ordinaryIndex]));
 							component = model.GetComponent<Animator>();
 						}
 						else
 						{
-							int num2 = highNameList.FindIndex((string a) => a == prefabName);
-							model = UnityEngine.Object.Instantiate(Singleton<BundleManager>.Instance.LoadAsset<GameObject>("prefab/monsterhighmodulus", highNameList[num2]));
+							int highIndex = highNameList.FindIndex((string a) => a == prefabName);
+							model = UnityEngine.Object.Instantiate(Singleton<BundleManager>.Instance.LoadAsset<GameObject>("prefab/monsterhighmodulus", highNameList[highIndex]));
 							roleAni = model.GetComponent<Animation>();
 							if (roleAni != null)
 							{
@@ -778,8 +776,8 @@ namespace CellWar
 						model.transform.localScale = config.ShowSca;
 						if (lovePointTran != null)
 						{
-							Vector2 vector = UICommonTool.WorldToScreenPoint(lovePointTran.position, camera);
-							showInMainBtn.transform.localPosition = vector;
+							Vector2 lovePoint = UICommonTool.WorldToScreenPoint(lovePointTran.position, camera);
+							showInMainBtn.transform.localPosition = lovePoint;
 							showInMainBtn.gameObject.SetActive(true);
 							showInMainSelect.gameObject.SetActive(Singleton<GameData>.Instance.DisplayModelId == config.TypeId);
 							showInMainBtn.onClick = delegate
@@ -795,8 +793,8 @@ namespace CellWar
 							// -600 gives x 600.
 							if (showInMainBtn.transform.localPosition.x < limitLovePosX)
 							{
-								Vector2 vector2 = UICommonTool.WorldToScreenPoint(model.transform.position, camera);
-								showInMainBtn.transform.localPosition = new Vector2(2f * vector2.x - vector.x, vector.y);
+								Vector2 modelPoint = UICommonTool.WorldToScreenPoint(model.transform.position, camera);
+								showInMainBtn.transform.localPosition = new Vector2(2f * modelPoint.x - lovePoint.x, lovePoint.y);
 								for (int k = 0; k < showInMainBtn.transform.childCount; k++)
 								{
 									showInMainBtn.transform.GetChild(k).localScale = new Vector2(-1f, 1f);
@@ -815,17 +813,17 @@ namespace CellWar
 					}
 					else
 					{
-						GameObject gameObject;
-						ConfigData.MagicConfigData config2 = rootView.magicConfig.configDataDic[id];
-						string prefabName = config2.ShowPrefab.ToLower();
-						int num3 = highNameList.FindIndex((string a) => a == prefabName);
-						gameObject = UnityEngine.Object.Instantiate(Singleton<BundleManager>.Instance.LoadAsset<GameObject>("prefab/monsterhighmodulus", highNameList[num3]));
-						gameObject.name = gameObject.name.Replace("(Clone)", string.Empty);
-						gameObject.transform.SetParent(rootView.modelPointRoot, false);
-						gameObject.transform.localPosition = config2.ShowPos;
-						gameObject.transform.localEulerAngles = config2.ShowRot;
-						gameObject.transform.localScale = config2.ShowSca;
-						rootView.model = gameObject;
+						GameObject model;
+						ConfigData.MagicConfigData config = rootView.magicConfig.configDataDic[id];
+						string prefabName = config.ShowPrefab.ToLower();
+						int highIndex = highNameList.FindIndex((string a) => a == prefabName);
+						model = UnityEngine.Object.Instantiate(Singleton<BundleManager>.Instance.LoadAsset<GameObject>("prefab/monsterhighmodulus", highNameList[highIndex]));
+						model.name = model.name.Replace("(Clone)", string.Empty);
+						model.transform.SetParent(rootView.modelPointRoot, false);
+						model.transform.localPosition = config.ShowPos;
+						model.transform.localEulerAngles = config.ShowRot;
+						model.transform.localScale = config.ShowSca;
+						rootView.model = model;
 						showInMainBtn.gameObject.SetActive(false);
 					}
 					// Marks the card as found so the outer race loop also stops.
@@ -958,8 +956,8 @@ namespace CellWar
 			modelRotBtn.gameObject.SetActive(false);
 			isLoveShow = showInMainBtn.gameObject.activeSelf;
 			showInMainBtn.gameObject.SetActive(false);
-			bool flag = rootView.monsterConfig.configDataDic.ContainsKey(curSelectCardId);
-			if (flag)
+			bool isMonster = rootView.monsterConfig.configDataDic.ContainsKey(curSelectCardId);
+			if (isMonster)
 			{
 				rootView.monsterDetailedInfoView.ShowMonsterValue(curSelectCardId);
 			}

@@ -129,16 +129,15 @@ namespace CellWar
                 int curWaitFrame = this.m_waiforExcuteFrameIndex.Peek();
                 // The gap between the earliest cached turn and the next turn to play, e.g. cached
                 // 7 while playing 5 gives a request for 2 turns from 5.
-                int num2 = curWaitFrame - this.PlayFrameIndex;
-                if (num2 == 0)
+                int gap = curWaitFrame - this.PlayFrameIndex;
+                if (gap == 0)
                 {
                     return;
                 }
-                if (num2 < 0)
+                if (gap < 0)
                 {
-                    // A negative gap comes from a stale head index and becomes the count -1 in the
-                    // request.
-                    num2 = -1;
+                    // A negative gap becomes the count -1 in the request.
+                    gap = -1;
                 }
                 if (!this.m_loseFrameHandling)
                 {
@@ -147,7 +146,7 @@ namespace CellWar
                     {
                         MvcSignalData signalData = new MvcSignalData();
                         signalData.Index = this.PlayFrameIndex;
-                        signalData.Count= num2;
+                        signalData.Count= gap;
                         Singleton<PlayerSignal>.Instance.GetFrameData.Dispatch(signalData);
 
                         this.m_loseFrameHandling = true;

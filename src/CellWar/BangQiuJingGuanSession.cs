@@ -85,14 +85,14 @@ namespace CellWar
                     {
                         BelriLix.PoolManager.CreatePool("prefab/monster", key, 10);
                     }
-                    GameObject obj3 = BelriLix.PoolManager.TakeOut(key, base.SessionData.Position, base.SessionData.Rotation);
-                    obj3.transform.SetParent(base.transform);
-                    AutoDestroyObject component = obj3.GetComponent<AutoDestroyObject>();
+                    GameObject guardFx = BelriLix.PoolManager.TakeOut(key, base.SessionData.Position, base.SessionData.Rotation);
+                    guardFx.transform.SetParent(base.transform);
+                    AutoDestroyObject component = guardFx.GetComponent<AutoDestroyObject>();
                     // The lifetime is set only when the component is added here; a prefab that
                     // already has one keeps its own.
                     if (component == null)
                     {
-                        component = obj3.AddComponent<AutoDestroyObject>();
+                        component = guardFx.AddComponent<AutoDestroyObject>();
                         component.LifeTime = 2f;
                     }
                 }

@@ -80,11 +80,11 @@ namespace CellWar
 
             // This needs m_monsterGo, so the base load must run first. The guard effect is
             // parented to this bone.
-            var ptojectile = m_monsterGo.transform.Find("Dummy001/Bip001/Bip001 Pelvis");
+            var pelvis = m_monsterGo.transform.Find("Dummy001/Bip001/Bip001 Pelvis");
             go = BundleManager.Instance.LoadAsset<GameObject>("prefab/monster", name);
-            var obj1 = GameObject.Instantiate(go, ptojectile);
-            obj1.transform.localPosition = Vector3.zero;
-            obj1.transform.localRotation = Quaternion.identity;
+            var guardFx = GameObject.Instantiate(go, pelvis);
+            guardFx.transform.localPosition = Vector3.zero;
+            guardFx.transform.localRotation = Quaternion.identity;
         }
 
         /// <summary>

@@ -237,12 +237,12 @@ namespace CellWar
                     // the low 8 bits. Example: 0x305 is binary 1100000101, giving formation 3 and
                     // buff 5. A value below 256 is padded to 9 binary digits, so its formation
                     // part reads as zero.
-                    string str = System.Convert.ToString(fightPlayer.formationBuffs[j], 2).PadLeft(9, '0');
-                    string str1 = str.Substring(0, str.Length - 8);
-                    string str2 = str.Substring(str.Length - 8, 8);
+                    string bits = System.Convert.ToString(fightPlayer.formationBuffs[j], 2).PadLeft(9, '0');
+                    string formationBits = bits.Substring(0, bits.Length - 8);
+                    string buffBits = bits.Substring(bits.Length - 8, 8);
                     FormationBuffData formationBuffData = new FormationBuffData();
-                    formationBuffData.formationID = System.Convert.ToInt32(str1, 2);
-                    formationBuffData.buffID = Singleton<ConfigDataManager<ConfigData.BuffConfigData>>.Instance.GetConfigData(System.Convert.ToInt32(str2, 2)).BuffTxtId;
+                    formationBuffData.formationID = System.Convert.ToInt32(formationBits, 2);
+                    formationBuffData.buffID = Singleton<ConfigDataManager<ConfigData.BuffConfigData>>.Instance.GetConfigData(System.Convert.ToInt32(buffBits, 2)).BuffTxtId;
                     playerSessionData.FormationBuffList.Add(formationBuffData);
                 }
             }

@@ -222,12 +222,12 @@ namespace ConfigData
             {
                 return;
             }
-            string[] array1 = arry[0].Split('_');
-            showPos = new Vector3(float.Parse(array1[0], CultureInfo.InvariantCulture), float.Parse(array1[1], CultureInfo.InvariantCulture), float.Parse(array1[2], CultureInfo.InvariantCulture));
-            string[] array2 = arry[1].Split('_');
-            showRot = new Vector3(float.Parse(array2[0], CultureInfo.InvariantCulture), float.Parse(array2[1], CultureInfo.InvariantCulture), float.Parse(array2[2], CultureInfo.InvariantCulture));
-            string[] array3 = arry[2].Split('_');
-            showSca = new Vector3(float.Parse(array3[0], CultureInfo.InvariantCulture), float.Parse(array3[1], CultureInfo.InvariantCulture), float.Parse(array3[2], CultureInfo.InvariantCulture));
+            string[] pos = arry[0].Split('_');
+            showPos = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), float.Parse(pos[2], CultureInfo.InvariantCulture));
+            string[] rot = arry[1].Split('_');
+            showRot = new Vector3(float.Parse(rot[0], CultureInfo.InvariantCulture), float.Parse(rot[1], CultureInfo.InvariantCulture), float.Parse(rot[2], CultureInfo.InvariantCulture));
+            string[] sca = arry[2].Split('_');
+            showSca = new Vector3(float.Parse(sca[0], CultureInfo.InvariantCulture), float.Parse(sca[1], CultureInfo.InvariantCulture), float.Parse(sca[2], CultureInfo.InvariantCulture));
         }
 
         public int TypeId;

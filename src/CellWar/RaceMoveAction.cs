@@ -43,13 +43,13 @@ namespace CellWar
                 }
             }
 
-            // The target cell is marked as an obstacle before the old cell is freed, so if both
-            // resolve to the same node it ends up Empty.
-            MapNode newNode = Singleton<MapData>.Instance.Grid.GetNode(m_location);
-            Singleton<MapData>.Instance.Grid.SetState(newNode, MapNodeState.Obstacle);
-
+            // The old cell is freed before the target cell is marked as an obstacle, so a move
+            // onto the node it stands on keeps that node an obstacle.
             MapNode oldNode = Singleton<MapData>.Instance.Grid.GetNode(curRace.SessionData.OriginRacePos);
             Singleton<MapData>.Instance.Grid.SetState(oldNode, MapNodeState.Empty);
+
+            MapNode newNode = Singleton<MapData>.Instance.Grid.GetNode(m_location);
+            Singleton<MapData>.Instance.Grid.SetState(newNode, MapNodeState.Obstacle);
 
             // OnMove receives the old origin, so it must run after both grid updates, which read
             // OriginRacePos.

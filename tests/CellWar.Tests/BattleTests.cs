@@ -115,7 +115,7 @@ namespace CellWar.Tests
 
         /// <summary>
         /// An own building dragged to an empty cell moves there once the server echoes it and
-        /// frees its old cell.
+        /// frees its old cell; one moved onto its own cell keeps it.
         /// </summary>
         [Fact]
         public void ABuildingDraggedToAnEmptyCellMovesThere()
@@ -128,6 +128,15 @@ namespace CellWar.Tests
 
             Assert.Equal(race.SessionData.OriginRacePos, race.SessionData.Position);
             Assert.True(Singleton<MapData>.Instance.Grid.IsEmpty(from, 0, 0));
+            Assert.False(Singleton<MapData>.Instance.Grid.IsEmpty(race.SessionData.Position, 0, 0));
+
+            // A move onto the cell it stands on (a second drag sent before the first came back)
+            // keeps that cell taken.
+            MvcSignalData move = new MvcSignalData { Lid = Singleton<GameData>.Instance.MyId, RaceId = race.SessionData.Id };
+            move.Position = Singleton<MapData>.Instance.Grid.GetNode(race.SessionData.OriginRacePos).Position;
+            int frame = Singleton<BattleData>.Instance.FrameCount;
+            Singleton<MonsterSignal>.Instance.RaceMoveSignal.Dispatch(move);
+            GameRun.Until(() => Singleton<BattleData>.Instance.FrameCount > frame + 30);
             Assert.False(Singleton<MapData>.Instance.Grid.IsEmpty(race.SessionData.Position, 0, 0));
             GameRun.Quit();
         }

@@ -54,9 +54,7 @@ namespace CellWar
             raceSessionData.ConfigData = raceInfo;
             raceSessionData.Id = Singleton<BattleData>.Instance.GetRaceNewId();
 
-            // Monster lists are filled from the local player's session even when another player
-            // places the race.
-            foreach (var kv in Singleton<GameData>.Instance.SelfSession.CurMonsterDic)
+            foreach (var kv in m_playerSessionData.CurMonsterDic)
             {
                 if (kv.Value.Race == m_raceId)
                 {

@@ -6,7 +6,7 @@ using System.Globalization;
 namespace CellWar
 {
     /// <summary>
-    /// On a kill, credits the nearest eligible ShaChong of the victim's player and powers it up
+    /// On a kill, credits the nearest eligible ShaChong of the victim's enemy and powers it up
     /// every triggerNeedCount credits.
     /// </summary>
     public class BuffSoulAbsorbProximityTrigger : BuffTrigger
@@ -73,7 +73,7 @@ namespace CellWar
                                 continue;
 
                             if (BelriLix.Singleton<BattleData>.Instance.MonsterAbsorbList[i].monster.SessionData.ConfigData.AttributeTypeEnum == ConfigData.MonsterAttributeType.ShaChong
-                                && BelriLix.Singleton<BattleData>.Instance.MonsterAbsorbList[i].monster.SessionData.PlayerSession.Id == iData.TargetSession.SessionData.PlayerSession.Id)
+                                && BelriLix.Singleton<BattleData>.Instance.MonsterAbsorbList[i].monster.SessionData.PlayerSession.Id != iData.TargetSession.SessionData.PlayerSession.Id)
                             {
                                 if (raceList.Contains(iData.TargetSession.SessionData.ConfigData.Race) || raceList.Contains(-1))
                                 {

@@ -73,9 +73,7 @@ namespace CellWar
                     case 0: //友方
                         break;
                     case 1: //敌方
-                        // Counts only targets of the same player as the owner, despite the camp
-                        // label.
-                        if (iData.SelfSession.SessionData.PlayerSession.Id == iData.TargetSession.SessionData.PlayerSession.Id)
+                        if (iData.SelfSession.SessionData.PlayerSession.Id != iData.TargetSession.SessionData.PlayerSession.Id)
                         {
                             //判断种族获得杀戮数据
                             if (raceList.Contains(iData.TargetSession.SessionData.ConfigData.Race) || raceList.Contains(-1))

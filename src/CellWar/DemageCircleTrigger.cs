@@ -31,9 +31,6 @@ namespace CellWar
         {
             var tmpData = (InstanceData)m_data;
             m_finalRadius = m_radius * tmpData.SelfSession.SessionData.AttackRangePercent + tmpData.SelfSession.SessionData.AttackRangeSpecificValue;//范围半径伤害百分比变化
-            // The shape radius is added twice when addself is set: radius 2 at 100% with shape 0.5
-            // gives 3.
-            m_finalRadius += (m_addself ? tmpData.SelfSession.ShapeRadius : 0);//加上现有半径
             m_finalRadius += (m_addself ? tmpData.SelfSession.ShapeRadius : 0);//加上现有半径
             var demageMonsters = GetDemageMonsters(tmpData.SelfSession.SessionData.InvertCamp, tmpData.SelfSession.SessionData.ConfigData.AttackTypeEnum, tmpData.DemagePosition, m_finalRadius);
             if (demageMonsters != null)

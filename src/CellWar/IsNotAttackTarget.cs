@@ -4,8 +4,8 @@ using SimpleAI;
 namespace  CellWar
 {
     /// <summary>
-    /// Succeeds when a living attack target exists or no target object is set; fails only when a
-    /// target is set but dead or without data.
+    /// Fails when a living attack target exists; otherwise succeeds only when no target object is
+    /// set.
     /// </summary>
     public class IsNotAttackTarget : AICondition
     {
@@ -19,7 +19,7 @@ namespace  CellWar
             {
                 if (input.monsterData.AttackTargetData.IsDeath == false)
                 {
-                    return NodeState.SUCCESS;
+                    return NodeState.FAILURE;
                 }
             }
             if (input.monsterData.AttackTarget == null)

@@ -130,6 +130,7 @@ namespace SimpleSys
             int triggerCount = m_triggers.Count;
             // Elapsed frames are relative to Start, e.g. started at frame 100, now 130, gives 30.
             m_elapsedFrameCount = frameIndex - m_startFrameIndex;
+            m_executedCount = 0;
             for (int i = 0; i < triggerCount; ++i)
             {
                 ITrigger trigger = m_triggers[i];
@@ -161,9 +162,8 @@ namespace SimpleSys
                 }
                 else if (trigger.IsExecuteFinished)
                 {
-                    // The count is never cleared between frames, so a finished trigger adds one
-                    // each frame it is passed; the logic-executed check is a "reached at least"
-                    // test for that reason.
+                    // Counted afresh each frame, so the logic is executed once every trigger has
+                    // finished.
                     ++m_executedCount;
                 }
             }
@@ -208,10 +208,12 @@ namespace SimpleSys
         }
 
         /// <summary>
-        /// Does not touch EndFrameCount or the end counter, nor listeners.
+        /// Does not touch EndFrameCount nor listeners; the end counter drops the waits of a
+        /// previous run.
         /// </summary>
         public void Reset()
         {
+            m_endFrameCounter = m_endFrameCount;
             m_isLifeEnd = false;
             // CD flag starts true on construction but is cleared on every reset.
             m_isCdEnd = false;

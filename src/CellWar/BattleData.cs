@@ -481,6 +481,7 @@ namespace CellWar
             MonsterDeathList.Clear();
             RaceDic.Clear();
             _idToDestinigerSet.Clear();
+            _monsterToDestinigerSet.Clear();
             Singleton<GameData>.Instance.SelfSession.Release();
             m_curEnemyPopulation = 0;
             m_curMyPopulation = 0;

@@ -35,7 +35,7 @@ namespace ConfigData
                 {
                     // WarningRange is read as "kind_a_b". Kind 1 is a rectangle of length a and
                     // width b; for example "1_4_2" gives 4 by 2. Kind 2 is a circle of radius a,
-                    // as in "2_3". Any other kind leaves None, so the string is parsed again on
+                    // as in "2_3". Any other kind leaves Null, so the string is parsed again on
                     // every get.
                     string[] array = WarningRange.Split('_');
                     if (int.Parse(array[0]) == 1)
